@@ -47,9 +47,17 @@ public class ChapterMenuController : MenuController
         }
     }
 
+    /// <summary>
+    /// A chapter can be entered only while it is unlocked; this is checked again at every show.
+    /// </summary>
     public override void Show()
     {
         isShowing = true;
+
+        for(int i=0;i<levelController.numChapter;i++)
+        {
+            uiChapters[i].SetAvailable(levelController.IsChapterUnlocked(i), false, false);
+        }
 
         SetActive(true);
     }
@@ -63,7 +71,7 @@ public class ChapterMenuController : MenuController
     public void OnChapterButtonClicked(int chapterIndex)
     {
         levelController.SetCurrentChapter(chapterIndex);
-        GameController.ChangeState(GameState.LevelMenu, isImmediate:false);
+        GameController.ChangeState(GameState.LevelMenu);
     }
 
     private void FirstShow()

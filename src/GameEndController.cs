@@ -28,7 +28,12 @@ public class GameEndController : Controller {
     {
         if (newState == GameState.GameEnd)
         {
+            StartCoroutine(GameEndRoutine());
 
+            if (GameData.isLastGameWin)
+            {
+                ReviewController.CheckReview();
+            }
         }
     }
 

@@ -42,14 +42,14 @@ public class LevelPreview : MonoBehaviour
     /// </summary>
     public void SetLevel(Chapter chapter, Level level)
     {
-        environmentController.SetUpEnvironment(chapter, level, isUnlocked: true, GameData.HasGameResult(chapter.id, level.index));
+        environmentController.SetUpEnvironment(chapter, level, isPreview: true, GameData.HasGameResult(chapter.id, level.index));
         currentChapter = chapter;
         characterLeft.SetColor(GameData.isColorBlind ? Constants.colorBlind_characterColorLeft : currentChapter.characterColorLeft);
         characterLeft.SetPosition(level.leftPos);
         characterLeft.SetScale(level.leftScale);
         characterRight.SetColor(GameData.isColorBlind ? Constants.colorBlind_characterColorRight : currentChapter.characterColorRight);
         characterRight.SetPosition(level.rightPos);
-        characterRight.SetScale(level.leftScale);
+        characterRight.SetScale(level.rightScale);
         // Clears footprints left over from the previously shown level.
         RemoveAllFootprint();
         previewCamera.backgroundColor = (GameData.isColorBlind ? Constants.colorBlind_bgColor : chapter.bgColor);
@@ -87,13 +87,13 @@ public class LevelPreview : MonoBehaviour
     }
 
     /// <summary>
-    /// Footprints come from the shared pool, are colour-matched to their side, and cannot be
-    /// selected in the preview.
+    /// Footprints come from the shared pool, are colour-matched to their side, and appear in the
+    /// preview without a fade.
     /// </summary>
     private void CreateFootprint(Footprint footprint, bool isShowFootprint)
     {
         FootprintObj footprint2 = ObjectPoolController.instance.GetFootprint();
-        footprint2.Init(footprint.position, footprint.angle, (footprint.side == FootprintSide.left) ? (GameData.isColorBlind ? Constants.colorBlind_characterColorLeft : currentChapter.characterColorLeft) : (GameData.isColorBlind ? Constants.colorBlind_characterColorRight : currentChapter.characterColorRight), footprintParent, footprint.side, isSelectable: false, isShowFootprint);
+        footprint2.Init(footprint.position, footprint.angle, (footprint.side == Side.Left) ? (GameData.isColorBlind ? Constants.colorBlind_characterColorLeft : currentChapter.characterColorLeft) : (GameData.isColorBlind ? Constants.colorBlind_characterColorRight : currentChapter.characterColorRight), footprintParent, footprint.side, isFade: false, isShowFootprint);
         footprintObjList.Add(footprint2);
     }
 
@@ -103,7 +103,7 @@ public class LevelPreview : MonoBehaviour
         // always empty afterwards.
         while (footprintObjList.Count > 0)
         {
-            footprintObjList[0].Destroy(isTween: false);
+            footprintObjList[0].Destroy(isFade: false);
             footprintObjList.RemoveAt(0);
         }
     }

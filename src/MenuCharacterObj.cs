@@ -12,6 +12,11 @@ public class MenuCharacterObj : CharacterObj
 	protected void Start ()
     {
         base.Start();
+
+        if (menuWaypointContainer)
+        {
+            StartCoroutine("FreeWalkRoutine");
+        }
 	}				
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Facebook.Unity;
 
 /// <summary>
 /// Logs the output of the list serialize and deserialize helpers at start.

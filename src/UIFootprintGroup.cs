@@ -34,7 +34,7 @@ public class UIFootprintGroup : MonoBehaviour {
 		}
 	}
 
-	public Coroutine ShowAllFootprintWithAnimation (float time, Action onAnimatedFootprintShown) {
+	public Coroutine ShowAllFootprintWithAnimation (float time, Action onAnimatedFootprintShown = null) {
 		this.onAnimatedFootprintShown = onAnimatedFootprintShown;
 		// Started by name so it runs as a coroutine on this object; the caller can yield on the
 		// returned Coroutine.

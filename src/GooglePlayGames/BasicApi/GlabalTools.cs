@@ -33,6 +33,7 @@ public enum GameLanguage
 }
 public enum GameState
 {
+    None,
     Title,
     ChapterMenu,
     LevelMenu,
