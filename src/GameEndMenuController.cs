@@ -45,6 +45,9 @@ public class GameEndMenuController : MenuController
 
     public override void Show()
     {
+        // Hide disables the canvas, so Show enables it again for the next game's end.
+        SetActive(true);
+
         Color mainColor = LevelController.instance.GetCurrentChapter().environmentColor;
 
         label_result.color = LevelController.instance.GetCurrentChapter().bgColor;
