@@ -104,11 +104,4 @@ public static class Build
     {
         return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
     }
-
-    public static InputField Input(string name, Transform parent, string text = "0")
-    {
-        InputField input = Add<InputField>(UIObj(name, parent));
-        input.text = text;
-        return input;
-    }
 }

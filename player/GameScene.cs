@@ -1,6 +1,5 @@
 // The Game scene, built in code as its missing scene file would hold it: the controllers, the
 // play field, the level preview and the menus, joined as their fields and comments say.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -28,15 +27,10 @@ public static class GameScene
         audio.sfx_share = Clip("sfx_share", 0.5f);
         Add<PlatformSocialController>(Obj("PlatformSocialController"));
         Add<AchievementController>(Obj("AchievementController"));
-        ObjectPoolController pool = Add<ObjectPoolController>(Obj("ObjectPoolController"));
-        pool.footprintPrefab = Fill(Add<FootprintObj>(Obj("Footprint", prefabs.transform)));
-        pool.deadMarkPrefab = Fill(Add<DeadMarkObj>(Obj("DeadMark", prefabs.transform)));
+        ObjectPoolController pool = Pool(prefabs.transform);
         Fill(Add<ScreenshotController>(Obj("ScreenshotController")));
         Fill(Add<HUDFPS>(Obj("HUDFPS")));
-
-        GameObject environmentPrefab = Obj("Environment", prefabs.transform);
-        environmentPrefab.tag = "Environment";
-        Add<SpriteRenderer>(environmentPrefab);
+        GameObject environmentPrefab = EnvironmentPrefab(prefabs.transform);
 
         CameraController cameraController = Camera("Main Camera", null);
         Add<CameraMatchScreen>(cameraController.gameObject).camera = cameraController.camera;
@@ -54,13 +48,7 @@ public static class GameScene
         inGame.screenShadow = Fill(Add<UIScreenShadow>(Obj("ScreenShadow")));
         inGame.deadMarkParent = Obj("DeadMarks").transform;
 
-        InputHandler input = Add<InputHandler>(UIObj("InputHandler"));
-        input.canvas = Add<Canvas>(input.gameObject);
-        input.canvas.enabled = false;
-        input.canvasGroup = Add<CanvasGroup>(input.gameObject);
-        input.canvasRectTrans = (RectTransform)input.transform;
-        input.leftStick = Joystick("LeftStick", input.transform, true);
-        input.rightStick = Joystick("RightStick", input.transform, false);
+        Input(false);
 
         // The level preview sits far from the play field, so the two never touch.
         GameObject previewRoot = Obj("LevelPreview");
@@ -172,7 +160,39 @@ public static class GameScene
         Pair(gameEnd.characterLeft, gameEnd.characterRight);
     }
 
-    static CameraController Camera(string name, Transform parent)
+    /// <summary>The object pool with its footprint and dead-mark templates.</summary>
+    public static ObjectPoolController Pool(Transform prefabs)
+    {
+        ObjectPoolController pool = Add<ObjectPoolController>(Obj("ObjectPoolController"));
+        pool.footprintPrefab = Fill(Add<FootprintObj>(Obj("Footprint", prefabs)));
+        pool.deadMarkPrefab = Fill(Add<DeadMarkObj>(Obj("DeadMark", prefabs)));
+        return pool;
+    }
+
+    /// <summary>The template that EnvironmentObj.Factory turns into each obstacle.</summary>
+    public static GameObject EnvironmentPrefab(Transform prefabs)
+    {
+        GameObject prefab = Obj("Environment", prefabs);
+        prefab.tag = "Environment";
+        Add<SpriteRenderer>(prefab);
+        return prefab;
+    }
+
+    /// <summary>The two sticks on the screen's halves, taking touches while enabled.</summary>
+    public static InputHandler Input(bool isEnable)
+    {
+        InputHandler input = Add<InputHandler>(UIObj("InputHandler"));
+        input.canvas = Add<Canvas>(input.gameObject);
+        input.canvas.enabled = isEnable;
+        input.isEnable = isEnable;
+        input.canvasGroup = Add<CanvasGroup>(input.gameObject);
+        input.canvasRectTrans = (RectTransform)input.transform;
+        input.leftStick = Joystick("LeftStick", input.transform, true);
+        input.rightStick = Joystick("RightStick", input.transform, false);
+        return input;
+    }
+
+    public static CameraController Camera(string name, Transform parent)
     {
         GameObject go = Obj(name, parent);
         Camera camera = Add<Camera>(go);

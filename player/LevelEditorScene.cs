@@ -2,7 +2,6 @@
 // chapter, level and environment menus with their fields and events, and a play field for trials.
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using static Build;
 
@@ -13,9 +12,7 @@ public static class LevelEditorScene
         Sprite wall = Resources.Load<Sprite>("Environment/Wall");
         GameObject prefabs = Obj("Prefabs");
         prefabs.SetActive(false);
-        GameObject environmentPrefab = Obj("Environment", prefabs.transform);
-        environmentPrefab.tag = "Environment";
-        Add<SpriteRenderer>(environmentPrefab);
+        GameObject environmentPrefab = GameScene.EnvironmentPrefab(prefabs.transform);
 
         // The menu controller starts before the editor, so its sub-menus are ready when the
         // editor first fills them.
@@ -27,12 +24,8 @@ public static class LevelEditorScene
         editor.environmentParent = Obj("Environments").transform;
         editor.environmentPrefab = environmentPrefab;
 
-        ObjectPoolController pool = Add<ObjectPoolController>(Obj("ObjectPoolController"));
-        pool.footprintPrefab = Fill(Add<FootprintObj>(Obj("Footprint", prefabs.transform)));
-        pool.deadMarkPrefab = Fill(Add<DeadMarkObj>(Obj("DeadMark", prefabs.transform)));
-        GameObject cameraObj = Obj("Main Camera");
-        editor.cameraController = Add<CameraController>(cameraObj);
-        editor.cameraController.camera = Add<Camera>(cameraObj);
+        ObjectPoolController pool = GameScene.Pool(prefabs.transform);
+        editor.cameraController = GameScene.Camera("Main Camera", null);
 
         InGameController_LevelEditor inGame = Add<InGameController_LevelEditor>(Obj("InGameController"));
         inGame.editorController = editor;
@@ -48,18 +41,7 @@ public static class LevelEditorScene
         inGame.deadMarkParent = Obj("DeadMarks").transform;
         editor.inGameController = inGame;
 
-        InputHandler input = Add<InputHandler>(UIObj("InputHandler"));
-        input.canvas = Add<Canvas>(input.gameObject);
-        input.canvasGroup = Add<CanvasGroup>(input.gameObject);
-        input.canvasRectTrans = (RectTransform)input.transform;
-        input.isEnable = true;
-        input.leftStick = Fill(Add<UIJoystick>(UIObj("LeftStick", input.transform)));
-        input.leftStick.canvasGroup = Add<CanvasGroup>(input.leftStick.gameObject);
-        input.leftStick.radius = 100f;
-        input.leftStick.isLeft = true;
-        input.rightStick = Fill(Add<UIJoystick>(UIObj("RightStick", input.transform)));
-        input.rightStick.canvasGroup = Add<CanvasGroup>(input.rightStick.gameObject);
-        input.rightStick.radius = 100f;
+        GameScene.Input(true);
 
         menu.chapterMenu = ChapterMenu(menuObj.transform, editor);
         menu.levelMenu = LevelMenu(menuObj.transform, editor);

@@ -9,8 +9,7 @@ public static class ToolsScene
     {
         GameObject prefabs = Obj("Prefabs");
         prefabs.SetActive(false);
-        ObjectPoolController pool = Add<ObjectPoolController>(Obj("ObjectPoolController"));
-        pool.footprintPrefab = Fill(Add<FootprintObj>(Obj("Footprint", prefabs.transform)));
+        ObjectPoolController pool = GameScene.Pool(prefabs.transform);
 
         GifController gif = Add<GifController>(Obj("GifController"));
         gif.leftCharacter = GameScene.Character<MenuCharacterObj>("GifLeft", null, Side.Left, pool, false);
