@@ -158,21 +158,10 @@ namespace DG.Tweening
                 endValue, TweenMath.Lerp);
         }
 
-        /// <summary>
-        /// Kills every top-level tween of the target; with complete, first sends it to its end
-        /// and runs its OnComplete (unless it loops forever).
-        /// </summary>
+        /// <summary>Kills every top-level tween of the target; the callers never ask to complete them.</summary>
         public static void DOKill(this Component target, bool complete = false)
         {
-            ForEachTweenOf(target, t =>
-            {
-                t.killed = true;
-                if (complete && t.loops > 0)
-                {
-                    t.Goto(t.Span);
-                    t.onComplete?.Invoke();
-                }
-            });
+            ForEachTweenOf(target, t => t.killed = true);
         }
 
         public static void DOPause(this Component target)

@@ -33,7 +33,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool value) && value; }
     }
 
     /// <summary>A clip that does not loop stops playing after its length.</summary>

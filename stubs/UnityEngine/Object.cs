@@ -86,8 +86,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>Listing typeof(RectTransform) makes a UI object, as in Unity.</summary>
         public GameObject(string name, params Type[] components)
         {
@@ -109,8 +107,6 @@ namespace UnityEngine
         {
             get { return m_Active && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); }
         }
-
-        public GameObject gameObject { get { return this; } }
 
         internal void Attach(Component component)
         {
