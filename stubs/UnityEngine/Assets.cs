@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -116,7 +117,9 @@ namespace UnityEngine
         private static ScriptableObject ReadScriptableObject(JsonElement json)
         {
             string className = json.GetProperty("class").GetString();
-            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
+            // Looked up among the assemblies loaded beside the engine's, so each load context finds its own.
+            Type type = AssemblyLoadContext.GetLoadContext(typeof(ScriptableObject).Assembly).Assemblies
+                .Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
             ScriptableObject instance = ScriptableObject.CreateInstance(type);
             Fill(instance, json);
             return instance;
