@@ -96,8 +96,10 @@ public class Chapter
             return levelList.Count - 1;
         }
 
+        // Otherwise the new level takes index levelAfter, after the level numbered levelAfter in
+        // the editor's list, and that index is returned.
         levelList.Insert(levelAfter, new Level());
-        return levelAfter + 1;
+        return levelAfter;
     }
 
     public int AddEnvironment(int levelID, EnvironmentType environmentType)
