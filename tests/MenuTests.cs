@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -26,7 +25,7 @@ public class MenuTests
         }
 
         string chapter1Finished = "{" + string.Join(", ", Enumerable.Range(0, 6).Select(i => "\"GameResult_1_" + i + "\": 50")) + "}";
-        WithSaves(chapter1Finished, game =>
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs(chapter1Finished))
         {
             game.ToChapterMenu();
             Assert.Contains("UIChapter2/text_message: Apart", game.Screen());
@@ -36,13 +35,13 @@ public class MenuTests
             Assert.Contains("Level1/text_button: 1", screen);
             Assert.DoesNotContain("Level2/", screen);
             Assert.Contains("Environment LevelPreviewEnvironments/Environment(Clone) (0.00, 300.00)", screen);
-        });
+        }
     }
 
     [Fact]
     public void LevelAfterTheNextUnplayedIsLocked_AWonLevelPreviewsItsSavedResult_PlayEntersIt()
     {
-        WithSaves("{\"GameResult_1_0\": 40}", game =>
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs("{\"GameResult_1_0\": 40}"))
         {
             Result saved = new Result
             {
@@ -79,23 +78,6 @@ public class MenuTests
             Assert.Contains("State: InGame", screen);
             Assert.Contains("Environment Environments/Environment(Clone) (-800.00, 300.00)", screen);
             Assert.Equal((-800f, 0f), PlayerSession.Position(screen, "Character CharacterLeft"));
-        });
-    }
-
-    /// <summary>Runs a fresh game on saves seeded with that PlayerPrefs file, then removes them.</summary>
-    static void WithSaves(string playerPrefsJson, Action<PlayerSession> play)
-    {
-        string root = PlayerSession.NewRoot(playerPrefsJson);
-        try
-        {
-            using (PlayerSession game = new PlayerSession("Game", root))
-            {
-                play(game);
-            }
-        }
-        finally
-        {
-            Directory.Delete(root, true);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -13,7 +12,7 @@ public class PlayTests
     [Fact]
     public void BothSticksBringTheCharactersTogether_TheResultIsShownStoredAndKeptAfterARestart()
     {
-        WithSaves(SteadySticks, game =>
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs(SteadySticks))
         {
             game.PlayLevel(1);
             game.Stick("left", 100, 0);
@@ -51,13 +50,13 @@ public class PlayTests
                 Assert.Contains(string.Format("Level1/image_resultLeft: fill {0:F2}", share / 100f), levels);
                 Assert.Contains("LevelPreviewEnvironments/Environment(Clone) (0.00, 300.00)", levels);
             }
-        });
+        }
     }
 
     [Fact]
     public void ACrashOrAStickHeldAloneResetsTheLevelInPlaceWithADeadMark_AndPlayGoesOn()
     {
-        WithSaves(SteadySticks, game =>
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs(SteadySticks))
         {
             game.PlayLevel(1);
             // Up into the kill wall, whose lower edge is at y = 250.
@@ -92,14 +91,14 @@ public class PlayTests
             Assert.Equal(2, (int)marks.childCount);
             Assert.Equal(diedAt.x, (float)marks.GetChild(1).localPosition.x, 0.01f);
             Assert.Equal(diedAt.y, (float)marks.GetChild(1).localPosition.y, 0.01f);
-        });
+        }
     }
 
     [Fact]
     public void PauseButtonEscapeAndLostFocusPause_ResumeGoesOn_RestartResetsTheLevel_LevelQuits()
     {
         // Level 2 opens once level 1 is won; its Dynamic obstacle starts at the first stick input.
-        WithSaves("{\"DidFirstPlay\": \"True\", \"GameResult_1_0\": 50}", game =>
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs("{\"DidFirstPlay\": \"True\", \"GameResult_1_0\": 50}"))
         {
             game.PlayLevel(2);
             game.Stick("right", -100, 0);
@@ -125,13 +124,13 @@ public class PlayTests
             Moving(game);
             game.Do("focus off", "wait 0.1");
             Frozen(game);
-        });
+        }
     }
 
     [Fact]
     public void UnevenWin_EndCharactersWalkToTheResult_ScreenshotIsWrittenAndShown()
     {
-        WithSaves(SteadySticks, game =>
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs(SteadySticks))
         {
             game.PlayLevel(1);
             game.Stick("left", 100, 0);
@@ -148,23 +147,6 @@ public class PlayTests
             Assert.Equal(x + 85, PlayerSession.Position(screen, "Character EndCharacterRight").x, 0.01f);
             Assert.True(File.Exists(Path.Combine(game.Root, "Screenshot", "5.png")));
             Assert.Contains("GameEndMenu/image_screenshot: picture 1920x1080", screen);
-        });
-    }
-
-    /// <summary>Runs a fresh game on saves seeded with that PlayerPrefs file, then removes them.</summary>
-    static void WithSaves(string playerPrefsJson, Action<PlayerSession> play)
-    {
-        string root = PlayerSession.NewRoot(playerPrefsJson);
-        try
-        {
-            using (PlayerSession game = new PlayerSession("Game", root))
-            {
-                play(game);
-            }
-        }
-        finally
-        {
-            Directory.Delete(root, true);
         }
     }
 

@@ -28,7 +28,7 @@ public sealed class PlayerSession : IDisposable
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
     readonly dynamic commands;
-    readonly bool ownsRoot;
+    bool ownsRoot;
 
     /// <summary>The folder that holds the data copy, the saves and the screenshots.</summary>
     public readonly string Root;
@@ -46,6 +46,14 @@ public sealed class PlayerSession : IDisposable
         Console.SetOut(output);
         Assembly player = context.LoadFromAssemblyName(new AssemblyName("Player"));
         commands = player.GetType("Program").GetMethod("Start").Invoke(null, new object[] { new[] { scene, "--data", Data, "--save", Save } });
+    }
+
+    /// <summary>A fresh game on saves seeded with that PlayerPrefs file; its folder goes with it.</summary>
+    public static PlayerSession WithPlayerPrefs(string playerPrefsJson)
+    {
+        PlayerSession session = new PlayerSession("Game", NewRoot(playerPrefsJson));
+        session.ownsRoot = true;
+        return session;
     }
 
     /// <summary>A new root with a copy of src/Resources and, if given, a PlayerPrefs file.</summary>
