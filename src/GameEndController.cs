@@ -20,7 +20,7 @@ public class GameEndController : Controller {
     {
         if (oldState == GameState.GameEnd)
         {
-
+            StopAllCoroutines();
         }
     }
 

@@ -93,6 +93,7 @@ public class UIJoystick : MonoBehaviour {
 		}
 		else {
 			StopCoroutine ("HintRoutine");
+			stickRectTrans.DOKill();
 			image_background.DOFade(0.5f, 0.1f);
 			SetVisible(false);
 		}

@@ -5,19 +5,24 @@ using Xunit;
 
 public class PlayTests
 {
-    // The first play shows a tutorial hint whose stick animation changes the speed.
+    // A save past the first play: no tutorial hint on the sticks.
     const string SteadySticks = "{\"DidFirstPlay\": \"True\"}";
     const string Obstacle = "Environment Environments/Environment(Clone)";
 
     [Fact]
     public void BothSticksBringTheCharactersTogether_TheResultIsShownStoredAndKeptAfterARestart()
     {
-        using (PlayerSession game = PlayerSession.WithPlayerPrefs(SteadySticks))
+        // A fresh save: the first play shows the tutorial hint, whose slide a press must stop.
+        using (PlayerSession game = new PlayerSession())
         {
             game.PlayLevel(1);
+            game.Do("wait 1", "press left 500 500", "press right 1400 500", "wait 1");
+            AtStart(game.Screen());
             game.Stick("left", 100, 0);
             game.Stick("right", -100, 0);
-            game.Do("wait 3");
+            game.Do("wait 0.5");
+            Assert.Equal(0f, PlayerSession.Position(game.Screen(), "Character CharacterLeft").y, 0.01f);
+            game.Do("wait 2.5");
             Assert.Contains("State: InGame", game.Screen());
             Assert.True(int.Parse(Pref(game, "NumFootprint")) >= 30);
             Assert.Null(Pref(game, "Achievement_achv.footprint_30"));
@@ -133,10 +138,20 @@ public class PlayTests
         using (PlayerSession game = PlayerSession.WithPlayerPrefs(SteadySticks))
         {
             game.PlayLevel(1);
+            // An even win, then Retry a second after the end menu shows: it must not come back.
+            game.Stick("left", 100, 0);
+            game.Stick("right", -100, 0);
+            while (!game.Do("wait 0.1").Contains("InGame GameEnd")) { }
+            game.Do("wait 1", "click Retry", "release left", "release right", "wait 6");
+            Assert.DoesNotContain("GameEndMenu/", game.Screen());
+
+            game.Do("click Level1", "click Play", "wait 1");
             game.Stick("left", 100, 0);
             // A tiny drag: the right character barely moves.
             game.Stick("right", -5, 0);
-            game.Do("wait 15");
+            game.Do("wait 5");
+            Assert.DoesNotContain("GameEndMenu/", game.Screen());
+            game.Do("wait 10");
 
             string screen = game.Screen();
             int result = int.Parse(Pref(game, "GameResult_1_0"));

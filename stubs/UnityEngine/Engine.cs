@@ -243,7 +243,7 @@ namespace UnityEngine
             foreach (Component c in go.components)
             {
                 if (c is MonoBehaviour b)
-                    b.StopAllCoroutinesInternal();
+                    b.StopAllCoroutines();
             }
             foreach (Transform child in go.transform.children)
                 OnActivationChanged(child.gameObject);
@@ -294,7 +294,7 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour b)
             {
-                b.StopAllCoroutinesInternal();
+                b.StopAllCoroutines();
                 if (b.awoken)
                     Send(b, "OnDestroy");
                 behaviours.Remove(b);

@@ -111,7 +111,7 @@ namespace UnityEngine
             }
         }
 
-        internal void StopAllCoroutinesInternal()
+        public void StopAllCoroutines()
         {
             foreach (Coroutine coroutine in coroutines.ToArray())
                 Stop(coroutine);
