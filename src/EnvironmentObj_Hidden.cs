@@ -26,7 +26,7 @@ public class EnvironmentObj_Hidden : EnvironmentObj
     public override void StartEnvironment(List<EnvironmentObj> allEnvironmentList)
     {
         spriteRenderer.DOFade(0f, 0.3f);        
-        isKill = false;
+        didShow = false;
     }
 
     public override void StopEnvironment()
@@ -36,7 +36,7 @@ public class EnvironmentObj_Hidden : EnvironmentObj
 
     public override void OnCollide(Collision2D coll, CharacterObj characterObj)
     {
-        if(!isKill)
+        if(!didShow)
         {
             // Pushes away from the first contact point by the character's distance from it, so a
             // deeper hit pushes less.
@@ -45,14 +45,14 @@ public class EnvironmentObj_Hidden : EnvironmentObj
             characterObj.transform.DOLocalMove((Vector3)(characterObj.position + dirVec), 0.3f, false)
             .SetEase(Ease.OutQuad).OnComplete(() => { characterObj.ResetSpeed(); InGameController.instance.ResetSpeed(characterObj);});
             spriteRenderer.DOFade(1f, 0.3f);            
-            // isKill here only stops repeat pushes until ResetEnvironment clears it.
-            isKill = true;
+            // didShow stops repeat pushes until StartEnvironment or ResetEnvironment clears it.
+            didShow = true;
         }
     }
 
     public override void ResetEnvironment()
     {
         spriteRenderer.DOFade(0f, 0f);
-        isKill = false;
+        didShow = false;
     }
 }

@@ -12,9 +12,9 @@ using Xunit;
 /// </summary>
 public class ObstacleTests : IDisposable
 {
-    // Levels 1 to 5 won, so levels up to 6 are open; no first-play tutorial, so stick speeds are steady.
+    // Chapter 1 won, so its levels and chapter 2 are open; no first-play tutorial.
     const string Progress = "{\"GameResult_1_0\": 50, \"GameResult_1_1\": 50, \"GameResult_1_2\": 50, "
-        + "\"GameResult_1_3\": 50, \"GameResult_1_4\": 50, \"DidFirstPlay\": \"True\"}";
+        + "\"GameResult_1_3\": 50, \"GameResult_1_4\": 50, \"GameResult_1_5\": 50, \"DidFirstPlay\": \"True\"}";
     const string Left = "Character CharacterLeft";
 
     readonly string root = PlayerSession.NewRoot(Progress);
@@ -84,7 +84,7 @@ public class ObstacleTests : IDisposable
     }
 
     [Fact]
-    public void HiddenWallAppearsWhenTouchedAndPushesTheCharacterBack()
+    public void HiddenWallAppearsWhenTouchedAndPushesTheCharacterBackOnce_ThenBlocksWithoutKilling()
     {
         using (PlayerSession game = Level(5))
         {
@@ -104,6 +104,32 @@ public class ObstacleTests : IDisposable
 
             output += game.Do("wait 1");
             Assert.Equal(pushed, PlayerSession.Position(game.Screen(), Left).x);
+
+            // Shown, it pushes no more and doesn't kill: it blocks a character that walks into it.
+            game.Stick("left", 100, 0);
+            output += game.Do("wait 1");
+            screen = game.Screen();
+            Assert.Equal(-535f, PlayerSession.Position(screen, Left).x, 0.01f);
+            Assert.Equal(1f, Obstacles(screen)[0].alpha);
+            Assert.DoesNotContain("Lose", output);
+        }
+    }
+
+    [Fact]
+    public void WallThatDoesNotKillBlocksACharacterAtItsEdge_AndPlayGoesOn()
+    {
+        using (PlayerSession game = new PlayerSession("Game", root))
+        {
+            // Chapter 2's level 1: a Static wall with IsKill off spans x -100..100 and y 250..350.
+            game.ToChapterMenu();
+            game.Do("click Chapter2", "wait 0.5", "click Level1", "click Play", "wait 1");
+            game.Stick("left", 0, 100);
+            game.Do("wait 0.7", "release left", "wait 0.5", "press right 1400 500");
+            game.Stick("left", 100, 0);
+            string output = game.Do("wait 2");
+            string screen = game.Screen();
+            Assert.Equal(-185f, PlayerSession.Position(screen, Left).x, 0.01f);
+            Assert.Contains("State: InGame", screen);
             Assert.DoesNotContain("Lose", output);
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics, plain: velocities move bodies, and overlaps of the colliders'
-// world bounds raise the collision and trigger messages. Nothing bounces or blocks.
+// world bounds raise the collision and trigger messages. A body is pushed back out of a solid
+// collider of an object without a Rigidbody2D; nothing bounces, and triggers and bodies don't block.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,6 +86,8 @@ namespace UnityEngine
         /// <summary>
         /// Moves every body by its velocity, then sends enter messages for pairs that began to
         /// overlap and trigger exits for pairs that stopped. A pair needs a Rigidbody2D on one side.
+        /// Last, a body that still overlaps a non-trigger collider without a Rigidbody2D is moved
+        /// out along the axis of least overlap; the pair stays touching, so no second enter comes.
         /// </summary>
         public static void Step(float dt)
         {
@@ -140,6 +143,21 @@ namespace UnityEngine
                     Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, contacts = contacts });
                     Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, contacts = contacts });
                 }
+            }
+            foreach ((Collider2D a, Collider2D b) in now)
+            {
+                Collider2D body = b.GetComponent<Rigidbody2D>() == null ? a : a.GetComponent<Rigidbody2D>() == null ? b : null;
+                Collider2D solid = body == a ? b : a;
+                if (body == null || !solid || a.isTrigger || b.isTrigger || !body.enabled || !solid.enabled
+                    || !body.gameObject.activeInHierarchy || !solid.gameObject.activeInHierarchy)
+                    continue;
+                if (!body.GetBounds(out Vector2 min, out Vector2 max) || !solid.GetBounds(out Vector2 sMin, out Vector2 sMax))
+                    continue;
+                float left = max.x - sMin.x, right = sMax.x - min.x, down = max.y - sMin.y, up = sMax.y - min.y;
+                float x = Math.Min(left, right), y = Math.Min(down, up);
+                if (x <= 0f || y <= 0f)
+                    continue;
+                body.transform.position += x < y ? new Vector3(left < right ? -left : right, 0f, 0f) : new Vector3(0f, down < up ? -down : up, 0f);
             }
         }
     }
