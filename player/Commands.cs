@@ -98,12 +98,18 @@ public class Commands
         }
     }
 
-    /// <summary>The widget on an active object of that name, a reachable one first.</summary>
+    /// <summary>
+    /// The widget on an active object of that name, a reachable one first; NAME#N is the N-th of
+    /// that name in the scene's order.
+    /// </summary>
     static T Find<T>(string name) where T : Component
     {
-        T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.name == name).ToArray();
+        string[] parts = name.Split('#');
+        T[] found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.name == parts[0]).ToArray();
         if (found.Length == 0)
-            throw new ArgumentException("No active " + typeof(T).Name + " named " + name);
+            throw new ArgumentException("No active " + typeof(T).Name + " named " + parts[0]);
+        if (parts.Length > 1)
+            return found[int.Parse(parts[1]) - 1];
         return found.FirstOrDefault(c => Reachable(c.transform)) ?? found[0];
     }
 

@@ -2,6 +2,7 @@
 // chapter, level and environment menus with their fields and events, and a play field for trials.
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Build;
 
@@ -139,10 +140,11 @@ public static class LevelEditorScene
         }
         foreach (InputField field in environmentMenu.GetComponentsInChildren<InputField>(true))
             Wire(field, editor);
+        // A toggle or a dropdown has no end of edit: its change is kept at once.
         foreach (Toggle toggle in environmentMenu.GetComponentsInChildren<Toggle>(true))
-            toggle.onValueChanged.AddListener(value => editor.OnEnvironmentValueChanged());
-        environmentMenu.dropdown_pathType.onValueChanged.AddListener(value => editor.OnEnvironmentValueChanged());
-        environmentMenu.dropdown_loopType.onValueChanged.AddListener(value => editor.OnEnvironmentValueChanged());
+            Wire(toggle.onValueChanged, editor);
+        Wire(environmentMenu.dropdown_pathType.onValueChanged, editor);
+        Wire(environmentMenu.dropdown_loopType.onValueChanged, editor);
 
         Transform t = environmentMenu.transform;
         Button("AddEnvironment", t, editor.OnAddEnvironmentButtonClicked, null, false);
@@ -162,5 +164,11 @@ public static class LevelEditorScene
             field.text = "0";
         field.onValueChanged.AddListener(value => editor.OnEnvironmentValueChanged());
         field.onEndEdit.AddListener(value => editor.OnEnvironmentEndEdit());
+    }
+
+    static void Wire<T>(UnityEvent<T> onValueChanged, LevelEditorController editor)
+    {
+        onValueChanged.AddListener(value => editor.OnEnvironmentValueChanged());
+        onValueChanged.AddListener(value => editor.OnEnvironmentEndEdit());
     }
 }

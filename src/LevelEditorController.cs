@@ -102,6 +102,7 @@ public class LevelEditorController : MonoBehaviour
         
         menuController.RefreshDropdownLevel(chapterList[currentChapterIndex].numLevel);
         menuController.SelectLevel(currentLevelIndex+1);
+        menuController.RefreshEnvironmentList(chapterList[currentChapterIndex].GetEnvironmentInfoList(currentLevelIndex), OnEnvironmentSelected);
         ResetEnvironmentSelection();
         UpdateLevel();
     }
@@ -170,6 +171,9 @@ public class LevelEditorController : MonoBehaviour
 
     public void OnEnvironmentValueChanged()
     {
+        if (currentChapterIndex < 0 || currentLevelIndex < 0 ||currentEnvironmentIndex<0)
+            return;
+
         EnvironmentInfo environmentInfo = chapterList[currentChapterIndex].GetEnvironmentInfo(currentLevelIndex, currentEnvironmentIndex);
         if (environmentInfo == null)
             return;
@@ -201,7 +205,8 @@ public class LevelEditorController : MonoBehaviour
 
     public void OnChooseImageButtonClicked()
     {
-
+        // The image named in the image field goes into the selected environment.
+        OnEnvironmentEndEdit();
     }
 
     public void OnAddWaypointButtonClicked()
@@ -302,7 +307,11 @@ public class LevelEditorController : MonoBehaviour
         ResetLevelSelection();
         ResetEnvironmentSelection();
         currentEnvironmentType = EnvironmentType.Static;
-        environmentList = new List<EnvironmentObj>();
+        if (environmentList == null)
+            environmentList = new List<EnvironmentObj>();
+        // With no level selected, UpdateLevel removes the objects of the level shown before.
+        UpdateLevel();
+        menuController.RefreshEnvironmentList(new List<EnvironmentInfo>(), OnEnvironmentSelected);
         LevelEditorMenu_Environment.onEnvironmentSelected += OnEnvironmentUpdateStart;
         LevelEditorMenu_Environment.onEnvironmentDeselected += OnEnvironmentUpdateEnd;
     }

@@ -272,6 +272,7 @@ public class LevelEditorMenu_Environment : LevelEditorMenu
 		info.isDanger = input_isDanger.isOn;
 		info.isFlipX = input_isFlpiX.isOn;
 		info.isFlipY = input_isFlipY.isOn;
+		info.imagePath = input_imagePath.text;
 
 		switch (info.type)
 		{

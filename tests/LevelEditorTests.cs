@@ -53,6 +53,13 @@ public class LevelEditorTests
                 foreach (string panel in panels.Where(p => p != null))
                     Assert.Equal(panel == panels[i], screen.Contains(panel + "/"));
             }
+
+            // A level added after level 1 while level 2 is shown lists none of level 2's entries.
+            string added = editor.Do("click Chapter", "pick dropdown_chapter 1", "click Level", "pick dropdown_level 2",
+                "type input_newLevelAfter 1", "click AddLevel", "click Environment", "wait 0.1", "screen");
+            Assert.Contains("LevelMenu/dropdown_level: <Level 2>", editor.Do("click Level", "screen"));
+            Assert.Empty(All(added, Entries));
+            Assert.Empty(All(added, Obstacles));
         }
     }
 
@@ -97,7 +104,7 @@ public class LevelEditorTests
     }
 
     [Fact]
-    public void CloneAppendsACopyOfTheSelected_DeleteRemovesTheSelected()
+    public void CloneAppendsACopyOfTheSelected_DeleteRemovesTheSelected_LoadDropsTheUnsavedLevel()
     {
         using (PlayerSession editor = FirstLevel())
         {
@@ -110,6 +117,14 @@ public class LevelEditorTests
             Assert.Equal(new[] { "0: Static", "1: Dynamic" }, All(screen, Entries));
             Assert.Equal(new[] { "-800.00, 300.00", "150.00, 50.00" }, All(screen, Obstacles));
             Assert.DoesNotContain("afterChooseUI/input_posX", screen);
+
+            screen = editor.Do("click 1: Dynamic", "click Load", "wait 0.1", "screen");
+            Assert.DoesNotContain("Error", screen);
+            Assert.Empty(All(screen, Entries));
+            Assert.Empty(All(screen, Obstacles));
+            screen = editor.Do("click Chapter", "pick dropdown_chapter 1", "click Level", "pick dropdown_level 1", "click Environment", "wait 0.1", "screen");
+            Assert.Equal(new[] { "0: Static" }, All(screen, Entries));
+            Assert.Equal(new[] { "-800.00, 300.00" }, All(screen, Obstacles));
         }
     }
 
@@ -146,8 +161,11 @@ public class LevelEditorTests
             using (PlayerSession editor = new PlayerSession("LevelEditor", root))
             {
                 editor.Do("wait 0.5", "pick dropdown_chapter 2", "click Level", "pick dropdown_level 1", "click Environment",
-                    "click 0: Static", "type input_posX 250", "type input_posY -200", "click Save");
-                Assert.Contains("\"Position\": \"250,-200\"", File.ReadAllText(Path.Combine(editor.Data, "Resources", "Data", "ChapterData", "2.txt")));
+                    "click 0: Static", "type input_posX 250", "type input_posY -200", "toggle input_isFlpiX on", "click Save");
+                string saved = File.ReadAllText(Path.Combine(editor.Data, "Resources", "Data", "ChapterData", "2.txt"));
+                Assert.Contains("\"Position\": \"250,-200\"", saved);
+                // A toggle has no end of edit: its change alone is kept.
+                Assert.Contains("\"IsFlipX\": \"True\"", saved);
 
                 using (PlayerSession game = new PlayerSession("Game", root))
                 {
