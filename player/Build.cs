@@ -85,9 +85,9 @@ public static class Build
     }
 
     /// <summary>A button that also carries one of the game's UIButton scripts.</summary>
-    public static T UIButton<T>(string name, Transform parent, UnityAction onClick, string key = null) where T : UIButton
+    public static T UIButton<T>(string name, Transform parent, UnityAction onClick, string key = null, bool withSound = true) where T : UIButton
     {
-        Button button = Button(name, parent, onClick, key);
+        Button button = Button(name, parent, onClick, key, withSound);
         T uiButton = Add<T>(button.gameObject);
         uiButton.image = button.image;
         return Fill(uiButton);

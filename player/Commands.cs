@@ -149,17 +149,29 @@ public class Commands
     }
 
     /// <summary>
-    /// What a player would read: the game state, the visible texts, fields, dropdown captions,
-    /// toggles, partly filled bars and pictures, then where the characters and obstacles are.
+    /// What a player would read: the game state (in a scene with a GameController), the visible
+    /// texts, fields, dropdown captions, toggles, partly filled bars and pictures, the playing
+    /// sounds and the cameras, then where the characters and obstacles are.
     /// </summary>
     public static string Screen()
     {
-        List<string> lines = new List<string> { "State: " + GameController.currentState };
+        List<string> lines = new List<string>();
+        if (UnityEngine.Object.FindObjectsOfType<GameController>().Length > 0)
+            lines.Add("State: " + GameController.currentState);
         foreach (Behaviour widget in UnityEngine.Object.FindObjectsOfType<Behaviour>())
         {
+            string path = Path(widget.transform);
+            switch (widget)
+            {
+                case AudioSource audio when audio.enabled && audio.isPlaying:
+                    lines.Add(string.Format(CultureInfo.InvariantCulture, "Sound {0}: {1} volume {2:F2}", path, audio.clip.name, audio.volume));
+                    continue;
+                case Camera camera when camera.enabled:
+                    lines.Add(string.Format(CultureInfo.InvariantCulture, "Camera {0} {1} size {2:F2}", path, (Vector2)camera.transform.position, camera.orthographicSize));
+                    continue;
+            }
             if (!widget.enabled || !Visible(widget))
                 continue;
-            string path = Path(widget.transform);
             switch (widget)
             {
                 case Text text when text.text.Length > 0 && text.color.a > 0f:

@@ -25,11 +25,17 @@ public static class GameScene
         audio.sfx_chapter = Clip("sfx_chapter", 0.5f);
         audio.sfx_button = Clip("sfx_button", 0.2f);
         audio.sfx_share = Clip("sfx_share", 0.5f);
+        // The music source plays the menu music on awake, looping.
+        audio.bgmAudio.clip = audio.bgm_menu;
+        audio.bgmAudio.loop = true;
+        audio.bgmAudio.Play();
         Add<PlatformSocialController>(Obj("PlatformSocialController"));
         Add<AchievementController>(Obj("AchievementController"));
         ObjectPoolController pool = Pool(prefabs.transform);
         Fill(Add<ScreenshotController>(Obj("ScreenshotController")));
-        Fill(Add<HUDFPS>(Obj("HUDFPS")));
+        HUDFPS hud = Add<HUDFPS>(UIObj("HUDFPS"));
+        Add<Canvas>(hud.gameObject);
+        Fill(hud);
         GameObject environmentPrefab = EnvironmentPrefab(prefabs.transform);
 
         CameraController cameraController = Camera("Main Camera", null);
@@ -70,7 +76,8 @@ public static class GameScene
         credits.rectTransform = (RectTransform)credits.transform;
         Fill(credits);
         Label(credits.transform, "CreditsText", "text_credits");
-        Button("CloseCredits", credits.transform, credits.OnCloseButtonClicked, "Close");
+        // The buttons whose handlers play the menu sound themselves carry no UIButtonSFX.
+        Button("CloseCredits", credits.transform, credits.OnCloseButtonClicked, "Close", false);
 
         TitleMenuController title = Menu<TitleMenuController>("TitleMenu", true);
         title.inGameController = inGame;
@@ -132,16 +139,16 @@ public static class GameScene
 
         InGameMenuController inGameMenu = Menu<InGameMenuController>("InGameMenu", false);
         inGame.menuController = inGameMenu;
-        Button pause = Button("Pause", inGameMenu.transform, inGame.OnPauseButtonClicked);
+        Button pause = Button("Pause", inGameMenu.transform, inGame.OnPauseButtonClicked, null, false);
         inGameMenu.pauseButton = Add<UIPauseButton>(pause.gameObject);
         inGameMenu.pauseButton.image = pause.image;
         inGameMenu.pauseButton.canvasGroup = Add<CanvasGroup>(pause.gameObject);
         Fill(inGameMenu.pauseButton);
         inGameMenu.rectTrans_pasueMenu = (RectTransform)UIObj("PauseMenu", inGameMenu.transform).transform;
         inGameMenu.rectTrans_pasueMenu.anchoredPosition = new Vector2(0f, 400f);
-        inGameMenu.resumeButton = UIButton<UIButton>("Resume", inGameMenu.rectTrans_pasueMenu, inGame.OnPauseResumeButtonClicked, "Resume");
-        inGameMenu.levelButton = UIButton<UIButton>("Level", inGameMenu.rectTrans_pasueMenu, inGame.OnPauseLevelButtonClicked, "Level");
-        inGameMenu.restartButton = UIButton<UIButton>("Restart", inGameMenu.rectTrans_pasueMenu, inGame.OnPauseRestartButtonClicked, "Restart");
+        inGameMenu.resumeButton = UIButton<UIButton>("Resume", inGameMenu.rectTrans_pasueMenu, inGame.OnPauseResumeButtonClicked, "Resume", false);
+        inGameMenu.levelButton = UIButton<UIButton>("Level", inGameMenu.rectTrans_pasueMenu, inGame.OnPauseLevelButtonClicked, "Level", false);
+        inGameMenu.restartButton = UIButton<UIButton>("Restart", inGameMenu.rectTrans_pasueMenu, inGame.OnPauseRestartButtonClicked, "Restart", false);
         inGameMenu.uiTransition = Add<UITransition>(UIObj("UITransition"));
         inGameMenu.uiTransition.canvas = Add<Canvas>(inGameMenu.uiTransition.gameObject);
         Fill(inGameMenu.uiTransition);
@@ -310,18 +317,19 @@ public static class GameScene
         Add<Canvas>(settings.gameObject);
         settings.rectTransform = (RectTransform)settings.transform;
         Transform t = settings.transform;
-        settings.musicButton = UIButton<UISettingButton>("Music", t, settings.OnMusicButtonClicked, "Music");
-        settings.sfxButton = UIButton<UISettingButton>("SFX", t, settings.OnSFXButtonClicked, "SFX");
-        settings.colorblindButton = UIButton<UISettingButton>("ColorBlind", t, settings.OnColorBlindButtonClicked, "ColorBlind");
+        // Each handler plays the menu sound itself.
+        settings.musicButton = UIButton<UISettingButton>("Music", t, settings.OnMusicButtonClicked, "Music", false);
+        settings.sfxButton = UIButton<UISettingButton>("SFX", t, settings.OnSFXButtonClicked, "SFX", false);
+        settings.colorblindButton = UIButton<UISettingButton>("ColorBlind", t, settings.OnColorBlindButtonClicked, "ColorBlind", false);
         settings.buttons = new UIButton[]
         {
             settings.musicButton, settings.sfxButton, settings.colorblindButton,
-            UIButton<UIButton>("Language", t, settings.OnLanguageButtonClicked, "Language"),
-            UIButton<UIButton>("Rate", t, settings.OnRateButtonClicked, "Rate"),
-            UIButton<UIButton>("Facebook", t, settings.OnFacebookButtonClicked),
-            UIButton<UIButton>("Twitter", t, settings.OnTwitterButtonClicked),
-            UIButton<UIButton>("Support", t, settings.OnCustomerSupportButtonClicked, "Support"),
-            UIButton<UIButton>("Close", t, settings.OnCloseButtonClicked, "Close"),
+            UIButton<UIButton>("Language", t, settings.OnLanguageButtonClicked, "Language", false),
+            UIButton<UIButton>("Rate", t, settings.OnRateButtonClicked, "Rate", false),
+            UIButton<UIButton>("Facebook", t, settings.OnFacebookButtonClicked, null, false),
+            UIButton<UIButton>("Twitter", t, settings.OnTwitterButtonClicked, null, false),
+            UIButton<UIButton>("Support", t, settings.OnCustomerSupportButtonClicked, "Support", false),
+            UIButton<UIButton>("Close", t, settings.OnCloseButtonClicked, "Close", false),
         };
         return Fill(settings);
     }

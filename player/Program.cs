@@ -19,7 +19,8 @@ public static class Program
 
     /// <summary>
     /// Arguments: the scene (Game, LevelEditor or Tools; Game by default), --data DIR for
-    /// Application.dataPath (src) and --save DIR for persistentDataPath (save).
+    /// Application.dataPath (src), --save DIR for persistentDataPath (save) and --screen
+    /// WIDTHxHEIGHT for the screen's size (1920x1080).
     /// </summary>
     public static Commands Start(string[] args)
     {
@@ -30,6 +31,12 @@ public static class Program
                 data = args[++i];
             else if (args[i] == "--save")
                 save = args[++i];
+            else if (args[i] == "--screen")
+            {
+                string[] size = args[++i].Split('x');
+                Screen.width = int.Parse(size[0]);
+                Screen.height = int.Parse(size[1]);
+            }
             else
                 scene = args[i];
         }

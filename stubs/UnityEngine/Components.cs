@@ -1,5 +1,6 @@
 // Stand-in for Unity's built-in components. Nothing is drawn and no sound is played: renderers,
-// cameras, audio sources and animators keep their values so that scripts and tests can read them.
+// cameras, audio sources and animators keep their values so that scripts and tests can read them,
+// and a one-shot sound prints its clip's name.
 using System;
 using System.Collections.Generic;
 
@@ -57,7 +58,7 @@ namespace UnityEngine
 
         public void Stop() { playing = false; }
 
-        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip) { Console.WriteLine("PlayOneShot " + clip.name); }
     }
 
     public sealed class Canvas : Behaviour { }
