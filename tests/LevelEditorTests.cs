@@ -169,8 +169,8 @@ public class LevelEditorTests
 
                 using (PlayerSession game = new PlayerSession("Game", root))
                 {
-                    game.ToChapterMenu();
-                    string play = game.Do("click Chapter2", "wait 0.5", "click Play", "wait 1", "screen");
+                    game.PlayLevel(1, 2);
+                    string play = game.Screen();
                     Assert.Contains("State: InGame", play);
                     Assert.Contains("Environment Environments/Environment(Clone) (250.00, -200.00)", play);
                     Assert.DoesNotContain("Environment Environments/Environment(Clone) (0.00, 300.00)", play);

@@ -121,8 +121,7 @@ public class ObstacleTests : IDisposable
         using (PlayerSession game = new PlayerSession("Game", root))
         {
             // Chapter 2's level 1: a Static wall with IsKill off spans x -100..100 and y 250..350.
-            game.ToChapterMenu();
-            game.Do("click Chapter2", "wait 0.5", "click Level1", "click Play", "wait 1");
+            game.PlayLevel(1, 2);
             game.Stick("left", 0, 100);
             game.Do("wait 0.7", "release left", "wait 0.5", "press right 1400 500");
             game.Stick("left", 100, 0);

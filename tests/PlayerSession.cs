@@ -101,11 +101,11 @@ public sealed class PlayerSession : IDisposable
         Do("wait 6", "click Start", "wait 2");
     }
 
-    /// <summary>From the title into level n (from 1) of chapter 1.</summary>
-    public void PlayLevel(int level)
+    /// <summary>From the title into level n (from 1) of that chapter.</summary>
+    public void PlayLevel(int level, int chapter = 1)
     {
         ToChapterMenu();
-        Do("click Chapter1", "wait 0.5", "click Level" + level, "click Play", "wait 1");
+        Do("click Chapter" + chapter, "wait 0.5", "click Level" + level, "click Play", "wait 1");
     }
 
     /// <summary>Holds a stick pointing that way (dx, dy in pixels, 100 is full speed).</summary>
