@@ -49,7 +49,7 @@ public class BlackEndObj : MonoBehaviour {
         }
         // A negative time falls back to zoomTime with InBack easing; any other time uses OutCubic.
         trans_mask.DOScale(Vector2.zero, time < 0 ? zoomTime : time).SetEase(time < 0 ? Ease.InBack : Ease.OutCubic);
-        return zoomTime;
+        return time < 0 ? zoomTime : time;
     }
 
     /// <summary>

@@ -335,8 +335,10 @@ public class CharacterObj : MonoBehaviour {
         float blinkTime = 5;
 
         while (true) {
-            float angle = Helper.Vector2Angle(position, anotherCharacter.position, Vector2.right);
-            characterEye.UpdateAngle(angle);
+            if (anotherCharacter) {
+                float angle = Helper.Vector2Angle(position, anotherCharacter.position, Vector2.right);
+                characterEye.UpdateAngle(angle);
+            }
             
             if (isBlink) {
                 blinkTime -= Time.deltaTime;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -51,8 +52,8 @@ public class EnvironmentInfo
 
         json.AddField("Position", Helper.Vector2ToString(position));
         // Numbers and flags are stored as strings, so Parse must read them with float.Parse and
-        // bool.Parse in a matching format.
-        json.AddField("Angle", angle.ToString());
+        // bool.Parse in a matching format; numbers take the invariant culture on any device.
+        json.AddField("Angle", angle.ToString(CultureInfo.InvariantCulture));
         json.AddField("Scale", Helper.Vector3ToString(scale));
         json.AddField("IsKill", isKill.ToString());
 
@@ -84,7 +85,7 @@ public class EnvironmentInfo
         EnvironmentInfo info = new EnvironmentInfo((EnvironmentType)System.Enum.Parse(typeof(EnvironmentType), json.GetField("Type").str));
 
         info.position = Helper.StringToVector2(json.GetField("Position").str);
-        info.angle = float.Parse(json.GetField("Angle").str);
+        info.angle = float.Parse(json.GetField("Angle").str, CultureInfo.InvariantCulture);
         info.scale = Helper.StringToVector3(json.GetField("Scale").str);
         
         if(json.HasField("IsKill"))

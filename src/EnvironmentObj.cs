@@ -110,13 +110,16 @@ public class EnvironmentObj : MonoBehaviour {
 
     /// <summary>
     /// The current alpha is kept, so transparency set elsewhere, such as push zones at 0.5,
-    /// survives a recolour.
+    /// survives a recolour, in colour-blind mode too.
     /// </summary>
     public void SetColor (Color color) {
+        if (GameData.isColorBlind) {
+            color = Constants.colorBlind_environmentColor;
+        }
         color.a = spriteRenderer.color.a;
+        // The colour shown, the colour-blind one in that mode, is stored so OnDeselected restores it.
         this.color = color;
-        // The requested colour is stored even in colour-blind mode, so OnDeselected restores it.
-        spriteRenderer.color = GameData.isColorBlind ? Constants.colorBlind_environmentColor : color;
+        spriteRenderer.color = color;
     }
 
     public virtual void OnSelected (List<EnvironmentObj> allEnvironmentList) {

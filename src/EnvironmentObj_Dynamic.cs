@@ -1,6 +1,7 @@
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -45,11 +46,11 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
             // Fields after the first two are optional; a shorter list leaves the later fields at
             // their current values.
             string[] parameters = info.mainParameter.Split('|');
-            pathTime = float.Parse(parameters[0]);
+            pathTime = float.Parse(parameters[0], CultureInfo.InvariantCulture);
             pathType = Helper.ParseEnum<PathType>(parameters[1]);
             if (parameters.Length > 2)
             {
-                pathDelay_init = float.Parse(parameters[2]);
+                pathDelay_init = float.Parse(parameters[2], CultureInfo.InvariantCulture);
             }
             if (parameters.Length > 3)
             {
@@ -65,8 +66,8 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
                 {
                     try
                     {
-                        scaleX = float.Parse(parameters[3]);
-                        scaleY = float.Parse(parameters[3]);
+                        scaleX = float.Parse(parameters[3], CultureInfo.InvariantCulture);
+                        scaleY = float.Parse(parameters[3], CultureInfo.InvariantCulture);
                     }
                     catch (System.Exception)
                     {
@@ -77,11 +78,11 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
             }
             if (parameters.Length > 4)
             {
-                pathDelay_start = float.Parse(parameters[4]);
+                pathDelay_start = float.Parse(parameters[4], CultureInfo.InvariantCulture);
             }
             if (parameters.Length > 5)
             {
-                pathDelay_end = float.Parse(parameters[5]);
+                pathDelay_end = float.Parse(parameters[5], CultureInfo.InvariantCulture);
             }
             if (parameters.Length > 6)
             {

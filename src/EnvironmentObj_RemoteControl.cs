@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 
@@ -78,13 +79,13 @@ public class EnvironmentObj_RemoteControl : EnvironmentObj
             string[] parameters = info.mainParameter.Split('|');
             isSubject = bool.Parse(parameters[0]);            
             targetEnvironmentID = int.Parse(parameters[1]);
-            pathTime = float.Parse(parameters[2]);            
+            pathTime = float.Parse(parameters[2], CultureInfo.InvariantCulture);            
             targetPosition = Helper.StringToVector2(parameters[3]);
             targetScale = Helper.StringToVector2(parameters[4]);
             // Rotation and the need-both flag are optional sixth and seventh fields.
             if (parameters.Length >= 6)
             {
-                targetRotation = float.Parse(parameters[5]);
+                targetRotation = float.Parse(parameters[5], CultureInfo.InvariantCulture);
             }
             if (parameters.Length >= 7)
             {

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
 /// Pressure plate: while a character stands on the subject, its target slides to targetPosition,
-/// and slides back when the character leaves.
+/// and slides back when the last character leaves.
 /// </summary>
 public class EnvironmentObj_Trigger : EnvironmentObj
 {
@@ -16,6 +17,8 @@ public class EnvironmentObj_Trigger : EnvironmentObj
 
     private Tween triggerTween;
     private float distance;
+    // Characters standing on the subject; the target slides back only when the last one leaves.
+    private int numCharacterOn;
     
     private void OnTriggerEnter2D(Collider2D other)
     {
@@ -27,7 +30,7 @@ public class EnvironmentObj_Trigger : EnvironmentObj
 
         CharacterObj character = other.GetComponent<CharacterObj>();
 
-        if (isSubject)
+        if (isSubject && numCharacterOn++ == 0)
         {
             targetEnvironment.OnTriggerStarted();
         }
@@ -43,7 +46,7 @@ public class EnvironmentObj_Trigger : EnvironmentObj
 
         CharacterObj character = other.GetComponent<CharacterObj>();
 
-        if (isSubject)
+        if (isSubject && --numCharacterOn == 0)
         {
             targetEnvironment.OnTriggerStopped();
         }
@@ -58,7 +61,7 @@ public class EnvironmentObj_Trigger : EnvironmentObj
             string[] parameters = info.mainParameter.Split('|');
             this.isSubject = bool.Parse(parameters[0]);
             this.targetEnvironmentID = int.Parse(parameters[1]);
-            this.pathTime = float.Parse(parameters[2]);
+            this.pathTime = float.Parse(parameters[2], CultureInfo.InvariantCulture);
             this.targetPosition = Helper.StringToVector2(parameters[3]);
         }
 

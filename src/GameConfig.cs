@@ -21,11 +21,15 @@ public class GameConfig : ScriptableObject
     }
 
     /// <summary>
-    /// Returns the Android build info on every platform.
+    /// Returns the iOS build info on iOS and the Android build info on every other platform.
     /// </summary>
     public BuildInfo currentBuildInfo{
         get{
+#if UNITY_IOS
+            return iOSBuildInfo;
+#else
             return androidBuildInfo;
+#endif
         }
     }
 

@@ -50,9 +50,10 @@ public class InGameController : Controller
 
     protected void Update()
     {
-        // Escape is checked before the canInput guard so it can still resume while paused; the
-        // return stops the same key press from pausing again further down.
-        if( Input.GetKeyDown(KeyCode.Escape) && isPausedGame )
+        // Escape is checked before the canInput guard so it can still resume while paused, but not
+        // once a restart or quit has stopped the game; the return stops the same key press from
+        // pausing again further down.
+        if( Input.GetKeyDown(KeyCode.Escape) && isPausedGame && isStartedGame )
         {
             OnPauseResumeButtonClicked();
             return;

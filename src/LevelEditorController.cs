@@ -177,10 +177,11 @@ public class LevelEditorController : MonoBehaviour
         EnvironmentInfo environmentInfo = chapterList[currentChapterIndex].GetEnvironmentInfo(currentLevelIndex, currentEnvironmentIndex);
         if (environmentInfo == null)
             return;
-        // Menu values go into a fresh EnvironmentInfo of the same type, and the stored info is
-        // left unchanged.
-        menuController.RetrieveEnvironmentInfo(new EnvironmentInfo(environmentInfo.type));
-        UpdateEnvironment(environmentInfo);
+        // Menu values go into a copy that the scene previews, and the stored info is left
+        // unchanged until the edit ends.
+        EnvironmentInfo previewInfo = environmentInfo.Clone();
+        menuController.RetrieveEnvironmentInfo(previewInfo);
+        UpdateEnvironment(previewInfo);
     }
 
     public void OnEnvironmentEndEdit()
@@ -312,6 +313,9 @@ public class LevelEditorController : MonoBehaviour
         // With no level selected, UpdateLevel removes the objects of the level shown before.
         UpdateLevel();
         menuController.RefreshEnvironmentList(new List<EnvironmentInfo>(), OnEnvironmentSelected);
+        // Init runs again on each Load, so the handlers are taken off before they are added.
+        LevelEditorMenu_Environment.onEnvironmentSelected -= OnEnvironmentUpdateStart;
+        LevelEditorMenu_Environment.onEnvironmentDeselected -= OnEnvironmentUpdateEnd;
         LevelEditorMenu_Environment.onEnvironmentSelected += OnEnvironmentUpdateStart;
         LevelEditorMenu_Environment.onEnvironmentDeselected += OnEnvironmentUpdateEnd;
     }

@@ -322,9 +322,9 @@ public class LevelEditorMenu_Environment : LevelEditorMenu
 			if (split.Length > 3)
 			{
 				Vector2 value = Helper.StringToVector2 (split [3]);
-				// A zero result means field 3 was not a vector. The raw text is then used for both
-				// axes, which covers data holding a single scale number.
-				if (value != Vector2.zero)
+				// A zero result from text without a comma means field 3 was not a vector. The raw
+				// text is then used for both axes, which covers data holding a single scale number.
+				if (value != Vector2.zero || split [3].Contains (","))
 				{
 					input_dynamicScaleX.text = value.x.ToString ();
 					input_dynamicScaleY.text = value.y.ToString ();

@@ -304,9 +304,9 @@ public class LocalizationController : MonoBehaviour
             case SystemLanguage.Chinese:
             case SystemLanguage.ChineseTraditional:
                 {
-                    // Compares the country code with "hans". Any other value for Chinese gives
-                    // Traditional.
-                    if (countryCode == "hans")
+                    // Mainland China's country code gives Simplified. Any other value for Chinese
+                    // gives Traditional.
+                    if (countryCode == "cn")
                     {
                         return GameLanguage.ChineseSimplified;
                     }

@@ -20,9 +20,14 @@ public class ScreenshotController : MonoBehaviour
     }
 
 	private void Start () {
-        // The folder sits next to the data folder. It has to resolve to the same place as the
-        // relative path given to CaptureScreenshot, or loading will not find the file.
+        // The folder sits next to the data folder, or in the persistent data folder on mobile. It
+        // has to resolve to the same place as the relative path given to CaptureScreenshot, or
+        // loading will not find the file.
+#if (UNITY_ANDROID || UNITY_IOS) && !UNITY_EDITOR
+        screenshotFolderPath = Path.Combine(Application.persistentDataPath, "Screenshot");
+#else
         screenshotFolderPath = Path.Combine(Directory.GetParent(Application.dataPath).FullName, "Screenshot");
+#endif
         Debug.Log("23");
     }
 	
@@ -47,6 +52,7 @@ public class ScreenshotController : MonoBehaviour
         {
             onScreenshotLoaded(Sprite.Create(screenshotRequest.texture, new Rect(0, 0, screenshotRequest.texture.width, screenshotRequest.texture.height), new Vector2(0.5f, 0.5f)));
         }
+        screenshotRequest.Dispose();
     }
 
     

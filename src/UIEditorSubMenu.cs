@@ -18,7 +18,8 @@ public class UIEditorSubMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// In both modes the current active state is recorded and the object is hidden.
+	/// Editing records the current active state and hides the object; leaving edit mode restores
+	/// that state.
 	/// </summary>
 	public void SetDisplayMode (bool isEdit)
 	{
@@ -29,8 +30,7 @@ public class UIEditorSubMenu : MonoBehaviour
 		}
 		else
 		{
-			lastShowStatus = gameObject.activeSelf;
-			gameObject.SetActive (false);
+			gameObject.SetActive (lastShowStatus);
 		}
 	}
 }

@@ -24,6 +24,12 @@ public class UISettingMenu : MonoBehaviour {
 		// Subscribed and refreshed before hiding, so the menu stays current while inactive.
 		gameObject.SetActive (false);
 	}
+
+	void OnDestroy () {
+		GameData.onColorBlindSettingUpdated -= UpdateUI;
+		GameData.onMusicSettingUpdated -= UpdateUI;
+		GameData.onSFXSettingUpdated -= UpdateUI;
+	}
 	
 	void Update () {
 		// The back key closes the menu while it is active, since Update only runs then.
@@ -131,9 +137,7 @@ public class UISettingMenu : MonoBehaviour {
 	private void UpdateUI () {
 		musicButton.SetOnOff(GameData.isBGM);
 		sfxButton.SetOnOff(GameData.isSFX);
-		// The colour-blind button shows on while the mode is on, so the flag is inverted for
-		// SetOnOff.
-		colorblindButton.SetOnOff(!GameData.isColorBlind);
+		colorblindButton.SetOnOff(GameData.isColorBlind);
 		
 		foreach (UIButton button in buttons) {
 			button.SetColor(GameData.isColorBlind == false ? color_normal : color_colorblind, Color.white);

@@ -37,7 +37,7 @@ public class iCloudBridge
      public static void iCloudKeyValue_SetFloat(string key, float value) { return; }
      public static int iCloudKeyValue_GetInt(string key, int defaultValue)
      {
-         return 0;
+         return defaultValue;
      }
      public static float iCloudKeyValue_GetFloat(string key)
      {

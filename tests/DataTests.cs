@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,8 +26,10 @@ public class DataTests : IDisposable
     }
 
     [Fact]
-    public void Chapter_WithLevelsAndEnvironments_RoundTrips()
+    public void Chapter_WithLevelsAndEnvironments_RoundTrips_InTheSameFormatUnderAnyCulture()
     {
+        // A device whose culture writes decimals with a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Chapter chapter = new Chapter("Dark Forest") { message = "Apart", bgColor = Hex(0x12AB34), environmentColor = Hex(0xFFAEAE), specialColor = Hex(0x010203), characterColorLeft = Hex(0xE06C75), characterColorRight = Hex(0x3D5A80) };
         chapter.AddLevel(-1);
         chapter.AddLevel(-1);
@@ -54,6 +57,7 @@ public class DataTests : IDisposable
         Assert.Equal(0.5f, levelJson["LeftScale"].f);
         JSONObject infoJson = levelJson["EnvironmentInfos"].list[0];
         Assert.Equal("300,100,2", infoJson["Scale"].str);
+        Assert.Equal("12.5", infoJson["Angle"].str);
         Assert.Equal("0,0|400,-300.5", infoJson["Parameters"].str);
 
         Chapter back = Chapter.Parse(Reread(json));

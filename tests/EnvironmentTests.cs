@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 using Xunit;
@@ -30,6 +31,8 @@ public class EnvironmentTests : IDisposable
     [Fact]
     public void FullListSetsEveryField_AShortListKeepsTheLaterOnes()
     {
+        // Level data reads the same on a device whose culture writes decimals with a comma.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         SetUp("1.5|CatmullRom|0.5|2,0.5|0.25|0.75|Yoyo|-1", "0,0", "400,-300");
         Assert.Equal((1.5f, PathType.CatmullRom, 0.5f, 0.25f, 0.75f), (dynamic.pathTime, dynamic.pathType, dynamic.pathDelay_init, dynamic.pathDelay_start, dynamic.pathDelay_end));
         Assert.Equal((2f, 0.5f, LoopType.Yoyo, -1), (dynamic.scaleX, dynamic.scaleY, dynamic.loopType, dynamic.rotation));

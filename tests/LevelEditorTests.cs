@@ -70,6 +70,9 @@ public class LevelEditorTests
         {
             editor.Do("pick dropdown_environment 2", "click AddEnvironment", "type input_posX 150", "type input_posY -200", "type input_autoWalkSpeedX 40", "wait 0.1");
             Assert.Equal(new[] { "-800.00, 300.00", "150.00, -200.00" }, All(editor.Screen(), Obstacles));
+            // A value being typed moves the obstacle before the edit ends.
+            editor.Get("UnityEngine.UI.InputField", "input_posX").text = "90";
+            Assert.Equal(new[] { "-800.00, 300.00", "90.00, -200.00" }, All(editor.Screen(), Obstacles));
 
             Assert.Contains("afterChooseUI/input_posX: [-800]", editor.Do("click 0: Static", "screen"));
             string screen = editor.Do("click 1: AutoWalk", "screen");
@@ -90,6 +93,8 @@ public class LevelEditorTests
             editor.Do("pick dropdown_environment 1", "click AddEnvironment", "click AddWaypoint", "click AddWaypoint", "type input_pos_x 400");
             Assert.Equal(new[] { "400,0", "0,0" }, All(editor.Screen(), Waypoints));
             Assert.Equal(new[] { "400,0" }, All(editor.Do("click DeleteWaypoint", "screen"), Waypoints));
+            // The stored zero scale "0,0" comes back as one number a field.
+            Assert.Contains("ui_dynamic/input_dynamicScaleX: [0]", editor.Do("click 0: Static", "click 1: Dynamic", "screen"));
 
             editor.Do("type input_dynamicA 100", "type input_dynamicB 50", "type input_dynamicA_offset 10", "click GenerateCurve");
             string[] top = All(editor.Screen(), Waypoints);

@@ -63,16 +63,34 @@ public class ObstacleTests : IDisposable
     }
 
     [Fact]
-    public void TriggerPlateSlidesItsTargetWhileStoodOnAndBackWhenLeft()
+    public void TriggerPlateSlidesItsTargetWhileStoodOnAndBackWhenTheLastOneLeaves()
     {
-        using (PlayerSession game = Level(4))
+        using (PlayerSession game = PlayerSession.WithPlayerPrefs(Progress.Replace("}", ", \"IsColorBlind\": \"True\"}")))
         {
-            // Down onto the plate at (-800, -300); the wall at (0, 0) slides to (0, 450) in 1 s.
+            game.PlayLevel(4);
+            // The plate keeps its half transparency in the colour-blind palette.
+            Assert.Equal(0.5f, Obstacles(game.Screen())[0].alpha);
+
+            // Down onto the plate at (-800, -300) (y -350..-250); the wall at (0, 0) slides to
+            // (0, 450) in 1 s.
             game.Stick("left", 0, -100);
-            game.Do("wait 0.5", "release left", "wait 1.5");
+            game.Do("wait 0.3", "release left", "wait 1.5");
             string screen = game.Screen();
             Assert.InRange(PlayerSession.Position(screen, Left).y, -434.5f, -165.5f);
             AssertNear(-800f, -300f, Obstacles(screen)[0], 0f);
+            AssertNear(0f, 450f, Obstacles(screen)[1], 0f);
+
+            // The right character walks under the left one onto the plate's lower edge and off
+            // again (the left stick is held still, so neither times out); the left one stays on.
+            game.Stick("right", 0, -100);
+            game.Do("wait 0.9", "release right", "wait 1.5", "press left 500 500");
+            game.Stick("right", -100, 0);
+            game.Do("wait 4.4", "release right", "wait 1.5");
+            Assert.True(PlayerSession.Position(game.Screen(), "Character CharacterRight").x < -615f, "right not on the plate");
+            game.Stick("right", 100, 0);
+            game.Do("wait 1", "release right", "release left", "wait 1.5");
+            screen = game.Screen();
+            Assert.True(PlayerSession.Position(screen, "Character CharacterRight").x > -615f, "right still on the plate");
             AssertNear(0f, 450f, Obstacles(screen)[1], 0f);
 
             game.Stick("left", 0, 100);

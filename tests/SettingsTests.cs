@@ -24,6 +24,12 @@ public class SettingsTests : IDisposable
             AssertSettings(game, false, new Color(155, 155, 155));
             AssertLabels(game.Screen(), Texts(game, "ChineseSimplified"));
 
+            // After a scene reload no destroyed menu follows the settings.
+            game.Type("GameController").GetMethod("ChangeScene").Invoke(null, new object[] { "Game" });
+            game.Do("wait 1");
+            foreach (string setting in new[] { "onColorBlindSettingUpdated", "onMusicSettingUpdated", "onSFXSettingUpdated" })
+                Assert.All(((Delegate)game.Static("GameData", setting)).GetInvocationList(), handler => Assert.True((bool)(dynamic)handler.Target));
+
             using (PlayerSession again = new PlayerSession("Game", root))
             {
                 OpenSettings(again);

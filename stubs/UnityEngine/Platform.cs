@@ -141,7 +141,7 @@ namespace UnityEngine
     }
 
     /// <summary>Loads file:// URLs at once.</summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         private readonly byte[] bytes;
 
@@ -160,6 +160,9 @@ namespace UnityEngine
                 return new Texture2D(width, height);
             }
         }
+
+        /// <summary>Nothing native is held: the bytes go with the object.</summary>
+        public void Dispose() { }
 
         /// <summary>Form encoding: a space becomes '+'.</summary>
         public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
