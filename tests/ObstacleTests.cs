@@ -16,6 +16,7 @@ public class ObstacleTests : IDisposable
     const string Progress = "{\"GameResult_1_0\": 50, \"GameResult_1_1\": 50, \"GameResult_1_2\": 50, "
         + "\"GameResult_1_3\": 50, \"GameResult_1_4\": 50, \"GameResult_1_5\": 50, \"DidFirstPlay\": \"True\"}";
     const string Left = "Character CharacterLeft";
+    const string Right = "Character CharacterRight";
 
     readonly string root = PlayerSession.NewRoot(Progress);
 
@@ -86,11 +87,11 @@ public class ObstacleTests : IDisposable
             game.Do("wait 0.9", "release right", "wait 1.5", "press left 500 500");
             game.Stick("right", -100, 0);
             game.Do("wait 4.4", "release right", "wait 1.5");
-            Assert.True(PlayerSession.Position(game.Screen(), "Character CharacterRight").x < -615f, "right not on the plate");
+            Assert.True(PlayerSession.Position(game.Screen(), Right).x < -615f, "right not on the plate");
             game.Stick("right", 100, 0);
             game.Do("wait 1", "release right", "release left", "wait 1.5");
             screen = game.Screen();
-            Assert.True(PlayerSession.Position(screen, "Character CharacterRight").x > -615f, "right still on the plate");
+            Assert.True(PlayerSession.Position(screen, Right).x > -615f, "right still on the plate");
             AssertNear(0f, 450f, Obstacles(screen)[1], 0f);
 
             game.Stick("left", 0, 100);
