@@ -32,7 +32,7 @@ public class CharacterObj : MonoBehaviour {
     private Vector2 endMovePos;
     private float currentScale;
 
-    private bool isCheckingApporach;
+    private bool isCheckingApproach;
     private bool isCheckingSeparate;
     private float lastDistance;
     private bool isStopCheckApproachSeparate;
@@ -139,7 +139,7 @@ public class CharacterObj : MonoBehaviour {
             EnvironmentObj environmentObj = objectHit.GetComponent<EnvironmentObj>();
 
             // Die position is stored before Lose so the loss handling can read it through
-            // GetDiePositoin.
+            // GetDiePosition.
             if (environmentObj.isKill) {
                 SetDiePosition(coll.contacts[0].point);
 
@@ -266,7 +266,7 @@ public class CharacterObj : MonoBehaviour {
         diePosition = position;
     }
 
-    public Vector2 GetDiePositoin () {
+    public Vector2 GetDiePosition () {
         return diePosition;
     }
 
@@ -309,7 +309,7 @@ public class CharacterObj : MonoBehaviour {
     /// the routine that matches the sign of the change, and an unchanged distance starts nothing.
     /// </summary>
     private void CheckApproachSeparate () {
-        if (isCheckingApporach || isCheckingSeparate) {
+        if (isCheckingApproach || isCheckingSeparate) {
             return;
         }
 
@@ -319,7 +319,7 @@ public class CharacterObj : MonoBehaviour {
                 isCheckingSeparate = true;
                 StartCoroutine("CheckSeparateRoutine");
             } else if (offset < 0) {
-                isCheckingApporach = true;
+                isCheckingApproach = true;
                 StartCoroutine("CheckApproachRoutine");
             }
         } else {
@@ -428,7 +428,7 @@ public class CharacterObj : MonoBehaviour {
 
         // Clearing lastDistance makes the next CheckApproachSeparate take a fresh baseline.
         lastDistance = 0;
-        isCheckingApporach = false;
+        isCheckingApproach = false;
         isStopCheckApproachSeparate = false;
     }
 

@@ -31,7 +31,7 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
     public LoopType loopType;
     public int rotation;
 
-    private Sequence tweenSquence;
+    private Sequence tweenSequence;
     private Vector3 originalScale;
     private Vector3 targetScale;
     private float originalAngle;
@@ -125,19 +125,19 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
     {
         StopCoroutine("DelayEnvironmentRoutine");
         this.transform.DOKill();
-        tweenSquence.Kill();
+        tweenSequence.Kill();
     }
 
     public override void PauseEnvironment()
     {
         this.transform.DOPause();
-        tweenSquence.Pause();
+        tweenSequence.Pause();
     }
 
     public override void ResumeEnvironment()
     {
         this.transform.DOPlay();
-        tweenSquence.Play();
+        tweenSequence.Play();
     }
 
     private IEnumerator DelayEnvironmentRoutine()
@@ -146,21 +146,21 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
         // every loop.
         yield return new WaitForSeconds(pathDelay_init);
         
-        tweenSquence = DOTween.Sequence();
-        tweenSquence.PrependInterval(pathDelay_start);
+        tweenSequence = DOTween.Sequence();
+        tweenSequence.PrependInterval(pathDelay_start);
 
         // path tween
         if (waypointList.Count != 0)
         {
             if (pathType == PathType.Linear)
             {
-                tweenSquence.Append(this.transform.DOPath(waypointList.ToArray(), pathTime, pathType)
+                tweenSequence.Append(this.transform.DOPath(waypointList.ToArray(), pathTime, pathType)
                 .SetEase(Ease.Linear));
             }
 
             else if (pathType == PathType.CatmullRom)
             {                
-                tweenSquence.Append(this.transform.DOPath(waypointList.ToArray(), pathTime, pathType, PathMode.Full3D, 10)
+                tweenSequence.Append(this.transform.DOPath(waypointList.ToArray(), pathTime, pathType, PathMode.Full3D, 10)
                 .SetEase(Ease.Linear).SetOptions(true, AxisConstraint.None, AxisConstraint.None));
             }
         }
@@ -170,7 +170,7 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
         {
             // Grows to the target and back over one path time in total, half each way, so it ends
             // where it began.
-            tweenSquence.Append(this.transform.DOScale(this.targetScale, pathTime / 2f).SetEase(Ease.Linear))
+            tweenSequence.Append(this.transform.DOScale(this.targetScale, pathTime / 2f).SetEase(Ease.Linear))
             .Append(this.transform.DOScale(this.originalScale, pathTime / 2f).SetEase(Ease.Linear));
         }
 
@@ -179,14 +179,14 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
         {
             // One full turn per loop, its direction set only by the sign of rotation, not its
             // size.
-            tweenSquence.Append(this.transform.DORotate(new Vector3(0f, 0f, originalAngle + (Mathf.Sign(rotation) * -360f)), pathTime, RotateMode.FastBeyond360)
+            tweenSequence.Append(this.transform.DORotate(new Vector3(0f, 0f, originalAngle + (Mathf.Sign(rotation) * -360f)), pathTime, RotateMode.FastBeyond360)
             .SetEase(Ease.Linear));
         }
 
-        tweenSquence.AppendInterval(pathDelay_end);
+        tweenSequence.AppendInterval(pathDelay_end);
 
         // -1 loops forever; with Yoyo the whole sequence, delays included, plays backwards on
         // alternate passes.
-        tweenSquence.SetLoops(-1, loopType);        
+        tweenSequence.SetLoops(-1, loopType);        
     }
 }

@@ -250,13 +250,13 @@ public class GameData
         SetPlayerPref_Bool(key, true);
     }
 
-    public static bool DidReviewChapter(string chpaterID){
-        string key = "DidReviewChapter_" + chpaterID;
+    public static bool DidReviewChapter(string chapterID){
+        string key = "DidReviewChapter_" + chapterID;
         return GetPlayerPref_Bool(key, false);
     }
 
-    public static void SetReviewChapter(string chpaterID){
-        string key = "DidReviewChapter_" + chpaterID;
+    public static void SetReviewChapter(string chapterID){
+        string key = "DidReviewChapter_" + chapterID;
         SetPlayerPref_Bool(key, true);
     }
 

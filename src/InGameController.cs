@@ -628,7 +628,7 @@ public class InGameController : Controller
             
             time = blackEnd.ZoomOut();
             DeadMarkObj deadMark = ObjectPoolController.instance.GetDeadMark();
-            deadMark.Init(failedCharacter.GetDiePositoin(), failedCharacter.scale, failedCharacter.GetColor(), deadMarkParent);
+            deadMark.Init(failedCharacter.GetDiePosition(), failedCharacter.scale, failedCharacter.GetColor(), deadMarkParent);
             deadMarkList.Add(deadMark);
 
             yield return new WaitForSeconds(time);

@@ -303,7 +303,7 @@ public class LevelEditorMenu_Environment : LevelEditorMenu
 		ui_dynamic.SetActive (true);
 
 		// update waypointList
-		ResfreshWaypointList (info.parameterList);
+		RefreshWaypointList (info.parameterList);
 
 		// Field order: time|pathType|initDelay|scale|startDelay|endDelay|loopType|rotation. Any
 		// field from index 2 on may be absent and then falls back to a default.
@@ -398,7 +398,7 @@ public class LevelEditorMenu_Environment : LevelEditorMenu
 		}
 	}
 
-	void ResfreshWaypointList (List<string> parameterList)
+	void RefreshWaypointList (List<string> parameterList)
 	{
 		while (waypointList.Count > 0)
 		{

@@ -65,7 +65,7 @@ public class ObjectPoolController : MonoBehaviour
             return _tempObj;
         }
 
-        return CreatDeadMark();
+        return CreateDeadMark();
     }
 
     public void CollectDeadMark(DeadMarkObj deadMark)
@@ -86,7 +86,7 @@ public class ObjectPoolController : MonoBehaviour
         return Instantiate(footprintPrefab);
     }
 
-    DeadMarkObj CreatDeadMark()
+    DeadMarkObj CreateDeadMark()
     {
         return Instantiate(deadMarkPrefab);
     }

@@ -26,7 +26,7 @@ public class UIChapter : MonoBehaviour {
 	public Vector2 position { get { return rectTransform.anchoredPosition; } }
 	private Color color_bg;
 
-	private Action<int> onFootprintAnnimatedShown;
+	private Action<int> onFootprintAnimatedShown;
 	
 	private int chapterIndex;
 	private string chapterName;
@@ -135,9 +135,9 @@ public class UIChapter : MonoBehaviour {
 	/// The callback is stored in a field, so starting a second animation before the first finishes
 	/// replaces it.
 	/// </summary>
-	public void ShowFootprint (bool isAnimated, Action<int> onFootprintAnnimatedShown = null) {
+	public void ShowFootprint (bool isAnimated, Action<int> onFootprintAnimatedShown = null) {
 		if (isAnimated) {
-			this.onFootprintAnnimatedShown = onFootprintAnnimatedShown;
+			this.onFootprintAnimatedShown = onFootprintAnimatedShown;
 			StartCoroutine ("ShowFootprintAnimated");
 		}
 		else {
@@ -175,9 +175,9 @@ public class UIChapter : MonoBehaviour {
 	private IEnumerator ShowFootprintAnimated () {
 		yield return footprintGroup.ShowAllFootprintWithAnimation (0.16f, null);
 
-		if (onFootprintAnnimatedShown != null) {
-			onFootprintAnnimatedShown (chapterIndex);
-			onFootprintAnnimatedShown = null;
+		if (onFootprintAnimatedShown != null) {
+			onFootprintAnimatedShown (chapterIndex);
+			onFootprintAnimatedShown = null;
 		}
 		yield return null;
 	}
