@@ -595,11 +595,11 @@ public class InGameController : Controller
             // The left character's share of all footprints, truncated. For example, 30 and 70
             // footprints give 30. If both counts are zero the float division yields NaN and the
             // int cast is undefined.
-            int bluePercentage = (int)(characterLeft.numFootprint * 100.0f / (characterLeft.numFootprint + characterRight.numFootprint));
-            // Inside the win branch isWin is always true, so this always stores bluePercentage.
-            GameData.lastGameResult = isWin ? bluePercentage : - 1;
+            int leftPercentage = (int)(characterLeft.numFootprint * 100.0f / (characterLeft.numFootprint + characterRight.numFootprint));
+            // Inside the win branch isWin is always true, so this always stores leftPercentage.
+            GameData.lastGameResult = isWin ? leftPercentage : - 1;
             
-            GameData.SetGameResult(levelController.GetCurrentChapter().id , levelController.GetCurrentLevelIndex(), bluePercentage);
+            GameData.SetGameResult(levelController.GetCurrentChapter().id , levelController.GetCurrentLevelIndex(), leftPercentage);
             
             float time = blackEnd.ZoomIn((characterLeft.position + characterRight.position) / 2, scale);
             yield return new WaitForSeconds(time + 1.0f);

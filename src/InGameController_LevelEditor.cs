@@ -91,7 +91,7 @@ public class InGameController_LevelEditor : InGameController
         leftSpeed = rightSpeed = Vector2.zero;
         characterLeft.ResetSpeed();
         characterRight.ResetSpeed();
-        editorController.StopTrail();
+        editorController.StopTrial();
         isInGame = false;
     }
 

@@ -103,12 +103,9 @@ public class LevelController : MonoBehaviour
 		currentLevelIndex = levelIndex;
 	}
 
-	/// <summary>
-	/// The parameter is checked as a chapter index despite its name.
-	/// </summary>
-	public bool HasChapter(int levelIndex)
+	public bool HasChapter(int chapterIndex)
 	{
-		return levelIndex >= 0 && levelIndex < GetNumChapter();
+		return chapterIndex >= 0 && chapterIndex < GetNumChapter();
 	}
 
 	public bool IsChapterFinished(Chapter chapter)

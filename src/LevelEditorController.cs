@@ -269,9 +269,9 @@ public class LevelEditorController : MonoBehaviour
     /// Stops and then resets every environment, returning the level to its edit state after a
     /// trial.
     /// </summary>
-    public void StopTrail()
+    public void StopTrial()
     {
-        menuController.SetTrailMode(false);
+        menuController.SetTrialMode(false);
         foreach (EnvironmentObj environmentObj in environmentList)
         {
             environmentObj.StopEnvironment();
@@ -445,7 +445,7 @@ public class LevelEditorController : MonoBehaviour
         characterLeft.position = level.leftPos;
         characterRight.position = level.rightPos;
 
-        menuController.SetTrailMode(true);
+        menuController.SetTrialMode(true);
         // Turns play on before the environments start moving.
         inGameController.OnRestartButtonClicked();
 

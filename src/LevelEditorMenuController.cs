@@ -147,7 +147,7 @@ public class LevelEditorMenuController : MonoBehaviour
 		canvas.enabled = isEdit;
 	}
 
-	public void SetTrailMode (bool isTrial)
+	public void SetTrialMode (bool isTrial)
 	{
 		// Hides the whole editor canvas while isTrial is true.
 		canvas.enabled = !isTrial;
