@@ -225,10 +225,10 @@ public class CharacterObj : MonoBehaviour {
     /// 1045 units out on that side before a two-second linear tween brings it in.
     /// </summary>
     public void GameEndMove (Vector2 endPos) {
-        endPos.x += (int)side != 0 ? 85 : -85;
+        endPos.x += side == Side.Right ? 85 : -85;
 
         SetSpeed(Vector2.zero);
-        transform.position = new Vector2(1045 * ((int)side != 0 ? 1 : -1), 0);
+        transform.position = new Vector2(1045 * (side == Side.Right ? 1 : -1), 0);
         // The tween is handed to ForceMoveRoutine so footprints are laid during the move, since
         // FixedUpdate steps only while activated.
         StartCoroutine("ForceMoveRoutine", transform.DOMove(endPos, 2).SetEase(Ease.Linear));

@@ -99,7 +99,7 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
         foreach (string parameter in info.parameterList)
         {
             Vector2 waypoint = Helper.StringToVector2(parameter);
-            waypointList.Add((Vector3)waypoint);
+            waypointList.Add(waypoint);
         }
 
         this.originalScale = this.transform.localScale;                
@@ -115,7 +115,7 @@ public class EnvironmentObj_Dynamic : EnvironmentObj
         // stacks two sequences.
         StopEnvironment();
         
-        this.transform.position = (Vector3)info.position;
+        this.transform.position = info.position;
         this.transform.localScale = this.originalScale;
         this.transform.localEulerAngles = new Vector3(0f, 0f, this.originalAngle);
         StartCoroutine("DelayEnvironmentRoutine");

@@ -42,7 +42,7 @@ public class EnvironmentObj_Hidden : EnvironmentObj
             // deeper hit pushes less.
             Vector2 dirVec = characterObj.position - coll.contacts[0].point;
             characterObj.ResetSpeed();            
-            characterObj.transform.DOLocalMove((Vector3)(characterObj.position + dirVec), 0.3f, false)
+            characterObj.transform.DOLocalMove(characterObj.position + dirVec, 0.3f, false)
             .SetEase(Ease.OutQuad).OnComplete(() => { characterObj.ResetSpeed(); InGameController.instance.ResetSpeed(characterObj);});
             spriteRenderer.DOFade(1f, 0.3f);            
             // didShow stops repeat pushes until StartEnvironment or ResetEnvironment clears it.

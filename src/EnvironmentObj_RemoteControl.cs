@@ -124,7 +124,7 @@ public class EnvironmentObj_RemoteControl : EnvironmentObj
         }
         else
         {
-            this.transform.position = (Vector3)info.position;
+            this.transform.position = info.position;
             this.transform.localScale = info.scale;
             this.transform.localEulerAngles = new Vector3(0f, 0f, info.angle);
 
@@ -175,14 +175,14 @@ public class EnvironmentObj_RemoteControl : EnvironmentObj
 
         if (time != 0f)
         {
-            this.transform.DOLocalMove((Vector3)position, time).SetEase(Ease.Linear);
+            this.transform.DOLocalMove(position, time).SetEase(Ease.Linear);
             this.transform.DOScale(scale, time).SetEase(Ease.Linear);
             this.transform.DOLocalRotate(new Vector3(0f, 0f, rotation), time).SetEase(Ease.Linear);
         }        
         else
         {
-            this.transform.localPosition = (Vector3)position;
-            this.transform.localScale = (Vector3)scale;
+            this.transform.localPosition = position;
+            this.transform.localScale = scale;
             this.transform.localEulerAngles = new Vector3(0f, 0f, rotation);
         }
     }

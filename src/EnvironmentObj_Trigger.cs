@@ -88,7 +88,7 @@ public class EnvironmentObj_Trigger : EnvironmentObj
         }
         else
         {
-            this.transform.position = (Vector3)info.position;
+            this.transform.position = info.position;
         }
     }
 
@@ -112,14 +112,14 @@ public class EnvironmentObj_Trigger : EnvironmentObj
         this.triggerTween.Kill();
         // Time is prorated by remaining distance: with pathTime 2 and half the travel left, it
         // takes 1 second.
-        this.triggerTween = this.transform.DOMove((Vector3)targetPosition, pathTime * Vector2.Distance(targetPosition, 
-            (Vector2)this.transform.position) / distance).SetEase(Ease.Linear);
+        this.triggerTween = this.transform.DOMove(targetPosition, pathTime * Vector2.Distance(targetPosition, 
+            this.transform.position) / distance).SetEase(Ease.Linear);
     }
 
     public void OnTriggerStopped()
     {
         this.triggerTween.Kill();
-        this.triggerTween = this.transform.DOMove((Vector3)info.position, pathTime * Vector2.Distance(info.position, 
-            (Vector2)this.transform.position) / distance).SetEase(Ease.Linear);
+        this.triggerTween = this.transform.DOMove(info.position, pathTime * Vector2.Distance(info.position, 
+            this.transform.position) / distance).SetEase(Ease.Linear);
     }
 }

@@ -29,7 +29,7 @@ public class FootprintObj : PoolObject
         footprint.angle = angle;
         footprint.side = side;
         this.transform.SetParent(parent);
-        this.transform.localPosition = (Vector3)position;
+        this.transform.localPosition = position;
         this.transform.eulerAngles = new Vector3(0f, 0f, angle);
         this.spriteRenderer.color = color;
         // Fades in over 0.5 seconds, or at once with zero duration when isFade is false.

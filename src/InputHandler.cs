@@ -252,7 +252,7 @@ public class InputHandler : MonoBehaviour
     /// </summary>
     Vector2 PointerToScreenPos(Vector2 pointerPos)
     {
-        return pointerPos * (float)Helper.uiScreenWidth / (float)Screen.width;
+        return pointerPos * Helper.uiScreenWidth / Screen.width;
     }
 
     /// <summary>

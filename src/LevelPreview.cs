@@ -30,9 +30,9 @@ public class LevelPreview : MonoBehaviour
         previewCamera.enabled = false;
         // A non-null yield value that is not a YieldInstruction resumes the coroutine on the next
         // frame.
-        yield return (object)2;
-        ((Texture)renderTexture_preview).height = (int)(previewCamera.orthographicSize * 2f);
-        ((Texture)renderTexture_preview).width = (int)((float)((Texture)renderTexture_preview).height * Helper.aspectRatio);
+        yield return 2;
+        renderTexture_preview.height = (int)(previewCamera.orthographicSize * 2f);
+        renderTexture_preview.width = (int)(renderTexture_preview.height * Helper.aspectRatio);
         previewCamera.enabled = true;
     }
 
@@ -82,7 +82,7 @@ public class LevelPreview : MonoBehaviour
     {
         foreach (FootprintObj footprintObj in footprintObjList)
         {
-            ((Renderer)footprintObj.spriteRenderer).enabled = false;
+            footprintObj.spriteRenderer.enabled = false;
         }
     }
 

@@ -27,7 +27,7 @@ public class UILevel : MonoBehaviour {
 	public void UpdateLevel (int chapterIndex, int levelIndex, Chapter chapter) {
 		if (GameData.HasGameResult(LevelController.instance.GetChapter(chapterIndex).id, levelIndex)) {
 			// Stored result is a percentage 0–100; 40 fills the upper bar 0.4 and the lower 0.6.
-			float percentage = (float)GameData.GetGameResult(LevelController.instance.GetChapter(chapterIndex).id, levelIndex) / 100f;
+			float percentage = GameData.GetGameResult(LevelController.instance.GetChapter(chapterIndex).id, levelIndex) / 100f;
 			image_upper.fillAmount = percentage;
 			image_lower.fillAmount = 1f-percentage;
 		}

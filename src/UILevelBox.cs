@@ -45,7 +45,7 @@ public class UILevelBox : MonoBehaviour {
 		// Both halves share one bar: a result of 70 fills left 0.7, right 0.3. Without a result
 		// both are empty.
 		if (GameData.HasGameResult(chapter.id, levelIndex)) {
-			float percentage = (float)GameData.GetGameResult(chapter.id, levelIndex) / 100f;
+			float percentage = GameData.GetGameResult(chapter.id, levelIndex) / 100f;
 			image_resultLeft.fillAmount = percentage;
 			image_resultRight.fillAmount = 1f-percentage;
 		}
