@@ -64,7 +64,6 @@ public class EnvironmentObj_RemoteControl : EnvironmentObj
         }
         else
         {                        
-            CharacterObj character = other.GetComponent<CharacterObj>();  
             targetEnvironment.OnTriggered(targetPosition, targetScale, targetRotation, pathTime);
             didTrigger = true;
         }        

@@ -28,8 +28,6 @@ public class EnvironmentObj_Trigger : EnvironmentObj
             return;
         }
 
-        CharacterObj character = other.GetComponent<CharacterObj>();
-
         if (isSubject && numCharacterOn++ == 0)
         {
             targetEnvironment.OnTriggerStarted();
@@ -43,8 +41,6 @@ public class EnvironmentObj_Trigger : EnvironmentObj
         {
             return;
         }
-
-        CharacterObj character = other.GetComponent<CharacterObj>();
 
         if (isSubject && --numCharacterOn == 0)
         {

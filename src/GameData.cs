@@ -25,7 +25,6 @@ public class GameData
         {
             return true;
         }
-        string key = "GameResult_" + chapterID + "_" + levelIndex;
         if (GetGameResult(chapterID, levelIndex) < 0)
         {
             return false;

@@ -473,7 +473,6 @@ public class InGameController : Controller
     void SaveResult()
     {
         Result result = new Result();
-        List<Footprint> footprintList = new List<Footprint>();
 
         result.chapterID = levelController.GetCurrentChapter().id;
         result.levelIndex = levelController.GetCurrentLevelIndex();

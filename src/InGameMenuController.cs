@@ -40,8 +40,6 @@ public class InGameMenuController : MenuController
             // The transition zooms out on every entry into play, before the overlay is shown.
             uiTransition.ZoomOut();
 
-            Color color = LevelController.instance.GetCurrentChapter().environmentColor;
-
             Show();
         }
     }

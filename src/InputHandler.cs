@@ -202,9 +202,8 @@ public class InputHandler : MonoBehaviour
             return;
 
         PointerEventData pointerEventData = eventData as PointerEventData;
-        Vector2 uiPos = pointerEventData.position;
         
-        leftStick.UpdateStick(PointerToScreenPos(uiPos));
+        leftStick.UpdateStick(PointerToScreenPos(pointerEventData.position));
     }
 
     public void OnRightAreaDragged(BaseEventData eventData)
@@ -213,7 +212,6 @@ public class InputHandler : MonoBehaviour
             return;
         
         PointerEventData pointerEventData = eventData as PointerEventData;
-        Vector2 uiPos = pointerEventData.position;
         
         rightStick.UpdateStick(ScreenPosFromBottomRight(PointerToScreenPos(pointerEventData.position)));
     }

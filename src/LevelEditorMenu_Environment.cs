@@ -457,7 +457,6 @@ public class LevelEditorMenu_Environment : LevelEditorMenu
 		for (int i = 0; i < positions.Length; i++)
 		{
 			positions [i].y = GetCurveY (positions [i].x, a, 0, b, 0);
-			positions [i].x = positions [i].x;
 			posList.Add (new Vector2 (a_offset + positions [i].x, b_offset + positions [i].y));
 			Debug.Log (positions [i]);
 		}

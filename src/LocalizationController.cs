@@ -102,10 +102,8 @@ public class LocalizationController : MonoBehaviour
     /// </summary>
     static void Init()
     {
-        string countryCode = "ab";
-        string languageCode = "cd";
-        countryCode = GetCountryCode();
-        languageCode = GetLanguageCode();
+        string countryCode = GetCountryCode();
+        string languageCode = GetLanguageCode();
 
 
         if (!string.IsNullOrEmpty(countryCode))
@@ -195,8 +193,7 @@ public class LocalizationController : MonoBehaviour
             return key;
         }
 
-        string str = localizedTextDict[key];
-        return str;
+        return localizedTextDict[key];
     }
 
     /// <summary>
@@ -256,13 +253,8 @@ public class LocalizationController : MonoBehaviour
     {
         Debug.Log("System Language: " + Application.systemLanguage);
 
-        string countryCode = string.Empty;
-        string languageCode = string.Empty;
-
-        countryCode = countryCode.ToLower();
-
-        countryCode = GetCountryCode();
-        languageCode = GetLanguageCode();
+        string countryCode = GetCountryCode();
+        string languageCode = GetLanguageCode();
 
         if (!string.IsNullOrEmpty(countryCode))
         {

@@ -45,7 +45,6 @@ public class MenuCharacterObj : CharacterObj
     public IEnumerator WalkRoutine(MenuWaypointObj[] waypoints)
     {
         yield return null;
-        float distance = 0f;
         Vector3[] path = waypoints.Select(waypoint => waypoint.GetPosition()).ToArray();
 
         StartCoroutine("ForceMoveRoutine", this.transform.DOPath(path, 3f, PathType.Linear, PathMode.Ignore).SetEase(Ease.Linear));

@@ -116,8 +116,6 @@ public class TitleMenuController : MenuController
         // The mask moves to x 392 over time_titleMask, and footprints appear as it passes them.
         rectTrans_titleMask.DOAnchorPosX(392f, time_titleMask).SetEase(Ease.Linear);
 
-        int currentFootprintIndex = 0;
-
         // This runs once per frame until every opening footprint has been shown and removed from
         // the group.
         while (openingFootptintGroup.numFootprint > 0)
