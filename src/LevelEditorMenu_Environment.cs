@@ -115,9 +115,8 @@ public class LevelEditorMenu_Environment : LevelEditorMenu
 	public void Init ()
 	{
 		dropdown_environment.ClearOptions ();
-		// One dropdown entry per EnvironmentType value from 0 to 5, named after the enum. Adding
-		// enum values needs this bound changed.
-		for (int i = 0; i < 6; i++)
+		// One dropdown entry per EnvironmentType value, named after the enum.
+		for (int i = 0; i < (int)EnvironmentType.Length; i++)
 		{
 			dropdown_environment.options.Add (new Dropdown.OptionData (((EnvironmentType)i).ToString ()));
 		}

@@ -141,13 +141,12 @@ public class LocalizationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Wraps from the first language to index 11, so this assumes GameLanguage has exactly 12
-    /// values in order.
+    /// Wraps from the first language to the last.
     /// </summary>
     public static void PrevLanguage(){
         int index = (int)currentLanguage;
         index--;
-        index = index == -1 ? 11 : index;
+        index = index == -1 ? (int)GameLanguage.Length - 1 : index;
         currentLanguage = (GameLanguage)index;
         GameData.currentLanguage = currentLanguage;
 
@@ -159,13 +158,13 @@ public class LocalizationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Wraps from index 11 back to 0, the same 12-value assumption as PrevLanguage.
+    /// Wraps from the last language back to the first.
     /// </summary>
     public static void NextLanguage()
     {
         int index = (int)currentLanguage;
         index++;
-        index = index < 12 ? index : 0;
+        index = index < (int)GameLanguage.Length ? index : 0;
         currentLanguage = (GameLanguage)index;
         GameData.currentLanguage = currentLanguage;
 
