@@ -92,9 +92,9 @@ public class LevelPreview : MonoBehaviour
     /// </summary>
     private void CreateFootprint(Footprint footprint, bool isShowFootprint)
     {
-        FootprintObj footprint2 = ObjectPoolController.instance.GetFootprint();
-        footprint2.Init(footprint.position, footprint.angle, (footprint.side == Side.Left) ? (GameData.isColorBlind ? Constants.colorBlind_characterColorLeft : currentChapter.characterColorLeft) : (GameData.isColorBlind ? Constants.colorBlind_characterColorRight : currentChapter.characterColorRight), footprintParent, footprint.side, isFade: false, isShowFootprint);
-        footprintObjList.Add(footprint2);
+        FootprintObj footprintObj = ObjectPoolController.instance.GetFootprint();
+        footprintObj.Init(footprint.position, footprint.angle, (footprint.side == Side.Left) ? (GameData.isColorBlind ? Constants.colorBlind_characterColorLeft : currentChapter.characterColorLeft) : (GameData.isColorBlind ? Constants.colorBlind_characterColorRight : currentChapter.characterColorRight), footprintParent, footprint.side, isFade: false, isShowFootprint);
+        footprintObjList.Add(footprintObj);
     }
 
     private void RemoveAllFootprint()
